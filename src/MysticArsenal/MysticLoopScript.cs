@@ -1,0 +1,30 @@
+using UnityEngine;
+using System.Collections;
+
+namespace MysticArsenal
+{
+public class MysticLoopScript : MonoBehaviour
+{
+    public GameObject chosenEffect;
+    public float loopTimeLimit = 2f;
+    // Use this for initialization
+    void Start()
+    {
+        PlayEffect();
+    }
+ 
+    //Main function loop for plsying the effect
+   public  void PlayEffect() {
+ 
+     StartCoroutine("EffectLoop");
+     }
+     //Secondary function return if it needs to be repeated
+     IEnumerator EffectLoop () {
+         GameObject playerObject = Instantiate(chosenEffect);
+         playerObject.transform.position = this.transform.position;
+        yield return new WaitForSeconds(loopTimeLimit);
+         Destroy(playerObject);
+        PlayEffect ();
+       }
+}
+}
