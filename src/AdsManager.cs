@@ -16,10 +16,9 @@ public class AdsManager : MonoBehaviour {
 	public static AdsManager instance { get; private set; }
 	public static AdsSetting adsSetting => ResourceManager.adsSetting; 
 	/// <summary>
-	/// Fixed at false, so the video branch in PlayInterstitial and ShowVideoAds never shows a video
-	/// and ShowVideoAds always reports failure.
+	/// Whether a rewarded video is loaded; false when none was requested.
 	/// </summary>
-	public static bool HasVideoAds => false;
+	public static bool HasVideoAds => instance.rewardBasedVideo != null && instance.rewardBasedVideo.IsLoaded();
 	/// <summary>
 	/// Throws if interstitial was never created, as happens when no-ads was already bought or
 	/// interstitials are turned off.

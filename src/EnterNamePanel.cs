@@ -45,6 +45,7 @@ public class EnterNamePanel : MonoBehaviour
     {
         if (callback != null)
             callback(true);
+        gameObject.SetActive(false);
     }
 
     public void OnValueChanged(string val)
@@ -53,13 +54,13 @@ public class EnterNamePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// The callback is cleared, so later clicks report nothing until the panel is reopened. Neither
-    /// handler hides the panel.
+    /// The callback is cleared, so later clicks report nothing until the panel is reopened.
     /// </summary>
     public void OnClickNegative()
     {
         if (callback != null)
             callback(false);
         callback = null;
+        gameObject.SetActive(false);
     }
 }

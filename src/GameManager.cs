@@ -4,7 +4,6 @@ using UnityEngine.SceneManagement;
 using System;
 using System.Linq;
 using UnityEngine;
-using GaugeController;
 
 /// <summary>
 /// Singleton that keeps the settings for the next game in static properties, so the scene that

@@ -64,7 +64,7 @@ public class PrefManager
 
     public static void SetLastDayStart(DateTime time)
     {
-        PlayerPrefs.SetString(LAST_START_DAY, time.ToString("yyyy-MM-dd HH:mm:ss"));
+        PlayerPrefs.SetString(LAST_START_DAY, time.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
     }
 
     public static int GetDailyLogins()

@@ -149,9 +149,7 @@ public class ResourceManager : MonoBehaviour, IInitializable {
 
 	public static void UpdateAdSettings(float interstitialTime)
 	{
-		// Writes straight to the settings asset, so it bypasses the lazy load in adsSetting and
-		// needs _adsSetting already assigned.
-		instance._adsSetting._minTimeBetweenAdsInterstial = interstitialTime;
+		adsSetting._minTimeBetweenAdsInterstial = interstitialTime;
 		Debug.Log("set interstitial time");
 	}
 

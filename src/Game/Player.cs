@@ -1,4 +1,4 @@
-using Game.Model;
+using Model;
 using UnityEngine;
 
 namespace Game

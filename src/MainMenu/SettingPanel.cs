@@ -75,6 +75,7 @@ namespace MainMenu
 				Debug.Log("StopMusic");
                 if(menuSound != null) menuSound.StopMusic();
             }
+            RefreshUIs();
         }
 
         public void OnClickSoundEffectsBtn()

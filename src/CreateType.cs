@@ -1,0 +1,4 @@
+public enum CreateType {
+	RANDOM,
+	PRE_DEFINED
+}

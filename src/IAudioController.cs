@@ -1,0 +1,4 @@
+public interface IAudioController {
+	void Play();
+	void Stop();
+}

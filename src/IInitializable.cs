@@ -1,0 +1,4 @@
+public interface IInitializable {
+	bool inilized { get; }
+	void Init();
+}

@@ -1,0 +1,6 @@
+using System;
+
+public interface IPlayerInputController {
+	event Action<PlayerMovementType> OnStartMovement;
+	event Action<PlayerMovementType> OnEndMovement;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Model
+{
+	public interface IBar : IItem
+	{
+		GameObject prefab { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+	public interface IPremiumItem : IItem
+	{
+		int price { get; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace Model
+{
+	public enum ProductAvailability
+	{
+		FREE,
+		PREMIUM
+	}
+}

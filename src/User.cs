@@ -1,0 +1,6 @@
+[System.Serializable]
+public class User
+{
+    public string name;
+    public float score;
+}

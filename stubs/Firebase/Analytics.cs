@@ -1,0 +1,34 @@
+// Stand-in for the Firebase Analytics Unity SDK: each event is logged as one line (own code).
+using System.Globalization;
+using UnityEngine;
+
+namespace Firebase.Analytics
+{
+    public static class FirebaseAnalytics
+    {
+        public static void LogEvent(string name)
+        {
+            Debug.Log("Analytics " + name);
+        }
+
+        public static void LogEvent(string name, string parameterName, string parameterValue)
+        {
+            Debug.Log("Analytics " + name + " " + parameterName + "=" + parameterValue);
+        }
+
+        public static void LogEvent(string name, string parameterName, int parameterValue)
+        {
+            LogEvent(name, parameterName, parameterValue.ToString(CultureInfo.InvariantCulture));
+        }
+
+        public static void LogEvent(string name, string parameterName, long parameterValue)
+        {
+            LogEvent(name, parameterName, parameterValue.ToString(CultureInfo.InvariantCulture));
+        }
+
+        public static void LogEvent(string name, string parameterName, double parameterValue)
+        {
+            LogEvent(name, parameterName, parameterValue.ToString(CultureInfo.InvariantCulture));
+        }
+    }
+}

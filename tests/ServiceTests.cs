@@ -1,0 +1,103 @@
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// The leaderboard, ads and push messages.
+/// </summary>
+public class ServiceTests
+{
+    static readonly string[] Leaders = { "wait 1", "MenuPanel.OnClickLeadersBoardButton", "screen", "LeaderBoardPanel.OnClickBack", "screen" };
+
+    [Fact]
+    public void LeaderboardListsTheServersBestHighestFirst()
+    {
+        var play = new Play("{today}", "{\"users\": {\"a\": {\"name\": \"Ann\", \"score\": 5}, \"b\": {\"name\": \"Bob\", \"score\": 12.5}, \"c\": {\"name\": \"Cid\", \"score\": 7}}}")
+            .Run(Leaders);
+        Assert.Contains("Text LeaderBoardPanel/Leaders: 1. Bob 12.50\n2. Cid 7.00\n3. Ann 5.00", play.All("screen")[0]);
+        Assert.DoesNotContain("LeaderBoardPanel", play.Screen);
+    }
+
+    [Fact]
+    public void LeaderboardShowsAtMostAHundred()
+    {
+        var users = string.Join(", ", Enumerable.Range(1, 101).Select(n => "\"u" + n + "\": {\"name\": \"P" + n + "\", \"score\": " + n + "}"));
+        var play = new Play("{today}", "{\"users\": {" + users + "}}").Run(Leaders);
+        var board = play.All("screen")[0];
+        Assert.Contains("1. P101 101.00\n", board);
+        Assert.Contains("100. P2 2.00\n", board);
+        Assert.DoesNotContain("P1 ", board);
+    }
+
+    [Fact]
+    public void LeaderboardSaysWhenTheServerCantBeRead()
+    {
+        var play = new Play("{today}", "not a tree").Run(Leaders);
+        Assert.Contains("Text LeaderBoardPanel/Leaders: Could not load the leaderboard.", play.All("screen")[0]);
+    }
+
+    static readonly string[] TwoQuickReplays = { Play.RandomGame[0], Play.RandomGame[1], Play.RandomGame[2], Play.RandomGame[3], Play.Fall[0], Play.Fall[1],
+        "GameOverPanel.OnClickReplayButton", "wait 1", "GamePlayPanel.OnClickTabToStart", Play.Fall[0], Play.Fall[1], "GameOverPanel.OnClickMainMenuButton", "wait 1" };
+
+    [Theory]
+    [InlineData("{\"config\": {\"interstitialtime\": 10}}", "wait 0", 0)]
+    [InlineData("{\"config\": {\"interstitialtime\": 10}}", "wait 10", 1)]
+    [InlineData(null, "wait 0", 1)]
+    public void InterstitialNeedsMoreGameOversAndSecondsThanTheSettingsAsk(string database, string pause, int shown)
+    {
+        var play = new Play("{today}", database).Run(pause, TwoQuickReplays, TwoQuickReplays.Skip(1).Take(5).ToArray(), "GameOverPanel.OnClickReplayButton");
+        Assert.Equal(shown, Play.Count(play.All("GameOverPanel.OnClickMainMenuButton")[0], "Interstitial shown"));
+        Assert.Equal(0, Play.Count(play.After("GameOverPanel.OnClickReplayButton"), "Interstitial shown"));
+    }
+
+    [Fact]
+    public void ClosingAnInterstitialResumesAPausedGame()
+    {
+        var play = new Play("{today}").Run(Play.RandomGame, "LevelManager.OnPauseClicked", "screen", "AdsManager.ShowInterstial", "screen");
+        Assert.Contains("PausePanel/ContinueButton", play.All("screen")[0]);
+        Assert.Contains("Interstitial shown", play.Output);
+        Assert.DoesNotContain("PausePanel", play.Screen);
+    }
+
+    [Fact]
+    public void NoAdsStopsEveryAd()
+    {
+        var play = new Play("{today}", "{\"config\": {\"interstitialtime\": 0}}").Run("wait 1", "AdsManager.FulfillNoAds noads", TwoQuickReplays.Skip(1).ToArray());
+        Assert.Contains("Banner destroyed", play.After("AdsManager.FulfillNoAds noads"));
+        Assert.DoesNotContain("Interstitial shown", play.Output);
+        play.Run(Play.Menu, "screen");
+        Assert.DoesNotContain("Banner loaded", play.Output);
+        Assert.DoesNotContain("NoAdsButton", play.Screen);
+    }
+
+    [Fact]
+    public void PushMessageShowsTheNotificationAndItsButton()
+    {
+        var play = new Play("{today}").Run(Play.Menu, "message title=Hi content_title=News content_text=Big_update button_type=openurl button_text=Open button_dest=https://example.com/news",
+            "screen", "NotificationPanel.OnNotificationButtonClick", "NotificationPanel.OnClickBackButton", "screen");
+        var shown = play.All("screen")[0];
+        Assert.Contains("Text NotificationPanel/Title: News", shown);
+        Assert.Contains("Text NotificationPanel/Text: Big update", shown);
+        Assert.Contains("Text NotificationButton/Text: Open", shown);
+        Assert.Contains("OpenURL https://example.com/news", play.Output);
+        Assert.DoesNotContain("NotificationPanel", play.Screen);
+    }
+
+    [Theory]
+    [InlineData("openstore", "OpenURL market://details?id=")]
+    [InlineData("other", "buttonType not implemented.")]
+    public void NotificationButtonOpensTheStoreOrDoesNothingElse(string type, string result)
+    {
+        var play = new Play("{today}").Run(Play.Menu, "message content_title=News button_type=" + type + " button_text=Go button_dest=x",
+            "NotificationPanel.OnNotificationButtonClick");
+        Assert.Contains(result, play.After("NotificationPanel.OnNotificationButtonClick"));
+    }
+
+    [Fact]
+    public void PushMessageDuringPlayWaitsForGameOver()
+    {
+        var play = new Play("{today}").Run(Play.RandomGame, "message content_title=News", "screen", Play.Fall, "screen");
+        Assert.DoesNotContain("NotificationPanel", play.All("screen")[0]);
+        Assert.Contains("Text NotificationPanel/Title: News", play.Screen);
+        Assert.DoesNotContain("NotificationButton", play.Screen);
+    }
+}
