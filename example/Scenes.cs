@@ -126,7 +126,7 @@ static class Scenes
         panel.Set("notificationTitle", Label(notification.transform, "Title"))
             .Set("notificationText", Label(notification.transform, "Text"))
             .Set("notificationButton", button)
-            .Set("notificationButtonText", button.GetComponentInChildren<Text>());
+            .Set("notificationButtonText", button.GetComponentInChildren<Text>(true));
         Back(notification.transform, panel.OnClickBackButton);
 
         root.gameObject.AddComponent<SharedUIManager>()

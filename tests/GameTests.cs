@@ -95,7 +95,7 @@ public class GameTests
         Assert.Contains("Button GameOverPanel/ContinueButton", screens[0]);
         Assert.Contains("Rewarded video shown", play.Output);
         Assert.Contains("Tap to Continue", screens[1]);
-        Assert.Equal(play.Where("Player", "position", 0)[1], play.Where("Player")[1], 1);
+        Assert.InRange(play.Where("Player")[1] - play.Where("Player", "position", 0)[1], 0, .1f);
         Assert.Contains("Clear value start:", play.Output);
         Assert.Contains("Button GameOverPanel/ContinueButton", screens[2]);
         Assert.DoesNotContain("GameOverPanel/ContinueButton", screens[3]);

@@ -28,7 +28,7 @@ public class Play
     /// <summary>
     /// The phone's language, which sets the culture.
     /// </summary>
-    public string Lang = "en_US.UTF-8";
+    public string Lang = "C.UTF-8";
 
     /// <summary>
     /// prefs: the saved PlayerPrefs ("today" stands for today's start, so no daily reward is due);

@@ -1,170 +1,158 @@
 // Stand-in for the Unity engine's built-in components and assets: plain data, no renderer, audio device or physics (own code; the engine can't run here).
 using System;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Sprite : Object
 {
-    public class Sprite : Object
-    {
-        // A placeholder sprite is one unit square.
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(1, 1, 0));
-    }
+    // A placeholder sprite is one unit square.
+    public Bounds bounds => new Bounds(Vector3.zero, new Vector3(1, 1, 0));
+}
 
-    public class AudioClip : Object
-    {
-        public float length;
-    }
+public class AudioClip : Object
+{
+    public float length;
+}
 
-    public class Camera : Behaviour
-    {
-        public float orthographicSize = 5f;
-        public bool orthographic = true;
+public class Camera : Behaviour
+{
+    public float orthographicSize = 5f;
+    public bool orthographic = true;
 
-        public static Camera main
+    public static Camera main
+    {
+        get
         {
-            get
+            foreach (var go in EngineHost.all)
             {
-                foreach (var go in EngineHost.all)
+                if (go.CompareTag("MainCamera") && go.activeInHierarchy && !go.transform.root.gameObject.prefab)
                 {
-                    if (go.CompareTag("MainCamera") && go.activeInHierarchy && !go.transform.root.gameObject.prefab)
+                    var c = go.GetComponent<Camera>();
+                    if (c != null && c.enabled)
                     {
-                        var c = go.GetComponent<Camera>();
-                        if (c != null && c.enabled)
-                        {
-                            return c;
-                        }
+                        return c;
                     }
                 }
-                return null;
             }
+            return null;
         }
     }
+}
 
-    public class SpriteRenderer : Component
+public class SpriteRenderer : Component
+{
+    public Sprite sprite;
+    public Color color = Color.white;
+}
+
+public class Light : Behaviour
+{
+    public float intensity = 1f;
+}
+
+public class TextMesh : Component
+{
+    public string text = "";
+}
+
+public class AudioSource : Behaviour
+{
+    public AudioClip clip;
+    public bool loop;
+    public float volume = 1f;
+    bool playing;
+
+    public bool isPlaying => playing;
+
+    public void Play()
     {
-        public Sprite sprite;
-        public Color color = Color.white;
+        playing = true;
+        Debug.Log("AudioSource.Play " + ClipName(clip) + " on " + name);
     }
 
-    public class Light : Behaviour
+    public void Stop()
     {
-        public float intensity = 1f;
+        playing = false;
+        Debug.Log("AudioSource.Stop " + ClipName(clip) + " on " + name);
     }
 
-    public class TextMesh : Component
+    public static void PlayClipAtPoint(AudioClip clip, Vector3 position) => Debug.Log("PlayClipAtPoint " + ClipName(clip));
+
+    static string ClipName(AudioClip clip) => clip == null ? "Null" : clip.name;
+}
+
+public class Animator : Behaviour
+{
+    public static int StringToHash(string name)
     {
-        public string text = "";
-    }
-
-    public class AudioSource : Behaviour
-    {
-        public AudioClip clip;
-        public bool loop;
-        public float volume = 1f;
-        bool playing;
-
-        public bool isPlaying => playing;
-
-        public void Play()
+        unchecked
         {
-            playing = true;
-            Debug.Log("AudioSource.Play " + ClipName(clip) + " on " + name);
-        }
-
-        public void Stop()
-        {
-            playing = false;
-            Debug.Log("AudioSource.Stop " + ClipName(clip) + " on " + name);
-        }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) => Debug.Log("PlayClipAtPoint " + ClipName(clip));
-
-        static string ClipName(AudioClip clip) => clip == null ? "Null" : clip.name;
-    }
-
-    public class Animator : Behaviour
-    {
-        public static int StringToHash(string name)
-        {
-            unchecked
+            int h = (int)2166136261;
+            foreach (char c in name)
             {
-                int h = (int)2166136261;
-                foreach (char c in name)
-                {
-                    h = (h ^ c) * 16777619;
-                }
-                return h;
+                h = (h ^ c) * 16777619;
             }
+            return h;
         }
     }
+}
 
-    public abstract class Collider2D : Behaviour
+public abstract class Collider2D : Behaviour
+{
+    public bool isTrigger;
+    public Vector2 offset;
+
+    public virtual Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.zero);
+}
+
+public class BoxCollider2D : Collider2D
+{
+    public Vector2 size = Vector2.one;
+
+    public override Bounds bounds
     {
-        public bool isTrigger;
-        public Vector2 offset;
-
-        public virtual Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.zero);
-
-        internal Vector3 Scale
+        get
         {
-            get
-            {
-                var s = transform.lossyScale;
-                return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
-            }
+            var s = transform.lossyScale;
+            return new Bounds(transform.position + (Vector3)offset, new Vector3(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y), 0));
         }
     }
+}
 
-    public class BoxCollider2D : Collider2D
+public class CircleCollider2D : Collider2D
+{
+    public float radius = 0.5f;
+}
+
+public abstract class Collider : Component
+{
+    public bool isTrigger;
+}
+
+public class BoxCollider : Collider
+{
+    public Vector3 size = Vector3.one;
+}
+
+public class SphereCollider : Collider
+{
+    public float radius = 0.5f;
+}
+
+public class Collision2D
+{
+    internal Collision2D(Collider2D other)
     {
-        public Vector2 size = Vector2.one;
-
-        public override Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.Scale(size, Scale));
+        collider = other;
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
+    public Collider2D collider { get; }
+    public GameObject gameObject => collider.gameObject;
+    public Transform transform => collider.transform;
+}
 
-        public override Bounds bounds
-        {
-            get
-            {
-                float d = 2 * radius * Math.Max(Scale.x, Scale.y);
-                return new Bounds(transform.position + (Vector3)offset, new Vector3(d, d, 0));
-            }
-        }
-    }
-
-    public abstract class Collider : Component
-    {
-        public bool isTrigger;
-    }
-
-    public class BoxCollider : Collider
-    {
-        public Vector3 size = Vector3.one;
-    }
-
-    public class SphereCollider : Collider
-    {
-        public float radius = 0.5f;
-    }
-
-    public class Collision2D
-    {
-        internal Collision2D(Collider2D other)
-        {
-            collider = other;
-        }
-
-        public Collider2D collider { get; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-    }
-
-    public class Rigidbody2D : Component
-    {
-        public Vector2 velocity;
-        public bool isKinematic;
-    }
+public class Rigidbody2D : Component
+{
+    public Vector2 velocity;
+    public bool isKinematic;
 }

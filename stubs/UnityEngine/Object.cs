@@ -2,253 +2,150 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Object
 {
-    public class Object
+    static int lastId;
+    readonly int id = Interlocked.Increment(ref lastId);
+    string objectName = "";
+    internal bool destroyed, marked;
+
+    public virtual string name { get { return objectName; } set { objectName = value; } }
+    public int GetInstanceID() => id;
+    public override string ToString() => name;
+    public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
+    public override int GetHashCode() => id;
+
+    // A destroyed object counts as null.
+    internal static bool IsNull(Object o) => (object)o == null || o.destroyed;
+    public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
+    public static bool operator !=(Object a, Object b) => !(a == b);
+    public static implicit operator bool(Object o) => !IsNull(o);
+
+    public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original, null);
+    public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)EngineHost.Clone(original, parent);
+    public static void Destroy(Object obj) => EngineHost.Destroy(obj);
+
+    public static void DestroyImmediate(Object obj)
     {
-        static int lastId;
-        readonly int id = Interlocked.Increment(ref lastId);
-        string objectName = "";
-        internal bool destroyed, marked;
-
-        public virtual string name { get { return objectName; } set { objectName = value; } }
-
-        public int GetInstanceID() => id;
-
-        public override string ToString() => name;
-        public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
-        public override int GetHashCode() => id;
-
-        internal static bool IsNull(Object o) => (object)o == null || o.destroyed;
-
-        public static bool operator ==(Object a, Object b)
+        if (!IsNull(obj))
         {
-            bool an = IsNull(a), bn = IsNull(b);
-            return an || bn ? an && bn : ReferenceEquals(a, b);
-        }
-
-        public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
-
-        public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)EngineHost.Clone(original, parent);
-        public static void Destroy(Object obj) => EngineHost.Destroy(obj);
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsNull(obj))
-            {
-                EngineHost.DestroyNow(obj);
-            }
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (!IsNull(go))
-            {
-                go.transform.root.gameObject.kept = true;
-            }
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var go in EngineHost.Objects)
-            {
-                var c = go.activeInHierarchy ? go.GetComponent<T>() : null;
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            return null;
+            EngineHost.DestroyNow(obj);
         }
     }
 
-    public sealed class GameObject : Object
+    public static void DontDestroyOnLoad(Object target)
     {
-        internal readonly List<Component> components = new List<Component>();
-        internal bool active = true, prefab, kept, deferred;
-        string tagName = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
-
-        public GameObject(string name, params Type[] components)
+        var go = target as GameObject ?? (target as Component)?.gameObject;
+        if (!IsNull(go))
         {
-            this.name = name;
-            Type tt = typeof(Transform);
-            foreach (var t in components ?? Type.EmptyTypes)
-            {
-                if (typeof(Transform).IsAssignableFrom(t))
-                {
-                    tt = t;
-                }
-            }
-            var tr = (Transform)Activator.CreateInstance(tt, true);
-            tr.go = this;
-            this.components.Add(tr);
-            EngineHost.Register(this);
-            foreach (var t in components ?? Type.EmptyTypes)
-            {
-                if (!typeof(Transform).IsAssignableFrom(t))
-                {
-                    AddComponent(t);
-                }
-            }
-        }
-
-        public Transform transform => (Transform)components[0];
-        public string tag { get { return tagName; } set { tagName = value; } }
-        public bool CompareTag(string tag) => tagName == tag;
-        public bool activeSelf => active;
-        public bool activeInHierarchy => active && (transform.parentT == null || transform.parentT.go.activeInHierarchy);
-        public void SetActive(bool value) => EngineHost.SetActive(this, value);
-
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(Type componentType) => EngineHost.AddComponent(this, componentType);
-
-        public T GetComponent<T>()
-        {
-            foreach (var c in components)
-            {
-                if (c is T t)
-                {
-                    return t;
-                }
-            }
-            return default;
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components)
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (var c in components)
-            {
-                if (c is T t)
-                {
-                    list.Add(t);
-                }
-            }
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            var all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default;
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            Collect(this, includeInactive, list);
-            return list.ToArray();
-        }
-
-        static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
-        {
-            if (!includeInactive && !go.activeInHierarchy)
-            {
-                return;
-            }
-            list.AddRange(go.GetComponents<T>());
-            foreach (var child in go.transform.children)
-            {
-                Collect(child.go, includeInactive, list);
-            }
+            go.transform.root.gameObject.kept = true;
         }
     }
 
-    public class Component : Object
-    {
-        internal GameObject go;
+    public static T FindObjectOfType<T>() where T : Object =>
+        EngineHost.Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);
+}
 
-        public GameObject gameObject => go;
-        public Transform transform => go.transform;
-        public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string tag) => go.CompareTag(tag);
-        public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public override string ToString() => name + " (" + GetType().FullName + ")";
+public sealed class GameObject : Object
+{
+    internal readonly List<Component> components = new List<Component>();
+    internal bool active = true, prefab, kept, deferred;
+
+    public GameObject() : this("New Game Object") { }
+
+    public GameObject(string name)
+    {
+        this.name = name;
+        components.Add(new Transform { go = this });
+        deferred = EngineHost.building;
+        EngineHost.all.Add(this);
     }
 
-    public class Behaviour : Component
-    {
-        [SerializeField] internal bool m_Enabled = true;
-        internal bool awoken, started, onEnabled;
+    public Transform transform => (Transform)components[0];
+    public string tag { get; set; } = "Untagged";
+    public bool CompareTag(string tag) => this.tag == tag;
+    public bool activeSelf => active;
+    public bool activeInHierarchy => active && (transform.parentT == null || transform.parentT.go.activeInHierarchy);
+    public void SetActive(bool value) => EngineHost.SetActive(this, value);
+    public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+    public Component AddComponent(Type componentType) => EngineHost.AddComponent(this, componentType);
+    public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+    public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+    public T[] GetComponents<T>() => components.OfType<T>().ToArray();
+    public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
-        public bool enabled { get { return m_Enabled; } set { EngineHost.SetEnabled(this, value); } }
-        public bool isActiveAndEnabled => m_Enabled && go.activeInHierarchy;
-    }
+    // Self first, then depth-first through the children.
+    public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
+        includeInactive || activeInHierarchy
+            ? GetComponents<T>().Concat(transform.children.SelectMany(t => t.go.GetComponentsInChildren<T>(includeInactive))).ToArray()
+            : new T[0];
+}
 
-    public class MonoBehaviour : Behaviour
-    {
-        public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time);
-        public void CancelInvoke() => EngineHost.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
-        public bool IsInvoking() => EngineHost.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => EngineHost.IsInvoking(this, methodName);
-        public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
+public class Component : Object
+{
+    internal GameObject go;
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = EngineHost.Find(GetType(), methodName, null);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
+    public GameObject gameObject => go;
+    public Transform transform => go.transform;
+    public override string name { get { return go.name; } set { go.name = value; } }
+    public string tag { get { return go.tag; } set { go.tag = value; } }
+    public bool CompareTag(string tag) => go.CompareTag(tag);
+    public T GetComponent<T>() => go.GetComponent<T>();
+    public Component GetComponent(Type type) => go.GetComponent(type);
+    public T[] GetComponents<T>() => go.GetComponents<T>();
+    public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
+    public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
+    public override string ToString() => name + " (" + GetType().FullName + ")";
+}
 
-        public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
-        public static void print(object message) => Debug.Log(message);
-    }
+public class Behaviour : Component
+{
+    [SerializeField] internal bool m_Enabled = true;
+    internal bool awoken, started, onEnabled;
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
-    }
+    public bool enabled { get { return m_Enabled; } set { EngineHost.SetEnabled(this, value); } }
+    public bool isActiveAndEnabled => m_Enabled && go.activeInHierarchy;
+}
 
-    public class YieldInstruction
-    {
-    }
+public class MonoBehaviour : Behaviour
+{
+    public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time);
+    public void CancelInvoke() => EngineHost.CancelInvoke(this);
+    public bool IsInvoking() => EngineHost.IsInvoking(this);
+    public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
+    // The named method returning IEnumerator, any access level.
+    public Coroutine StartCoroutine(string methodName) =>
+        StartCoroutine((IEnumerator)EngineHost.Find(GetType(), methodName, null).Invoke(this, null));
 
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
-    }
+    public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
+    public static void print(object message) => Debug.Log(message);
+}
 
-    public sealed class Coroutine : YieldInstruction
-    {
-        internal MonoBehaviour owner;
-        internal IEnumerator routine;
-        internal Coroutine waitFor;
-        internal float wakeAt;
-        internal int yieldFrame;
-        internal bool done;
-    }
+public class ScriptableObject : Object
+{
+    public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+    public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
+}
+
+public class YieldInstruction;
+
+public sealed class WaitForSeconds(float seconds) : YieldInstruction
+{
+    internal readonly float seconds = seconds;
+}
+
+public sealed class Coroutine : YieldInstruction
+{
+    internal MonoBehaviour owner;
+    internal IEnumerator routine;
+    internal Coroutine waitFor;
+    internal float wakeAt;
+    internal int yieldFrame;
+    internal bool done;
 }

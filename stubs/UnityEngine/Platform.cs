@@ -2,213 +2,185 @@
 using System;
 using System.Linq;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public static class Debug
 {
-    public static class Debug
-    {
-        static readonly object gate = new object();
+    static readonly object gate = new object();
 
-        static void Write(string line)
+    static void Write(string line)
+    {
+        lock (gate)
         {
-            lock (gate)
-            {
-                Console.Out.WriteLine(line);
-            }
-        }
-
-        static string Text(object message) => message == null ? "Null" : message.ToString();
-
-        public static void Log(object message) => Write(Text(message));
-        public static void LogFormat(string format, params object[] args) => Write(string.Format(format, args));
-        public static void LogWarning(object message) => Write("Warning: " + Text(message));
-        public static void LogError(object message) => Write("Error: " + Text(message));
-        public static void LogException(Exception exception) => Write("Exception: " + exception.GetType().Name + ": " + exception.Message);
-    }
-
-    public static class Time
-    {
-        public static float time => (float)(EngineHost.frame * 0.02);
-        public static float deltaTime => EngineHost.FrameTime;
-        public static float fixedDeltaTime => EngineHost.FrameTime;
-        public static float unscaledDeltaTime => EngineHost.FrameTime;
-        public static float timeScale { get; set; } = 1f;
-        public static int frameCount => EngineHost.frame;
-    }
-
-    public static class Screen
-    {
-        public static int width => 1080;
-        public static int height => 1920;
-    }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-    }
-
-    public enum KeyCode
-    {
-        None, Backspace, Return, Escape, Space, LeftShift, RightShift,
-        UpArrow, DownArrow, LeftArrow, RightArrow,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
-    }
-
-    // Mouse button 0 doubles as the one touch (fingerId 0); the host sets the state each frame.
-    public static class Input
-    {
-        public static Vector3 mousePosition => EngineHost.MousePosition;
-        public static Vector3 acceleration => EngineHost.Acceleration;
-        public static int touchCount => EngineHost.MouseDown ? 1 : 0;
-        public static bool GetMouseButton(int button) => button == 0 && EngineHost.MouseDown;
-        public static bool GetMouseButtonDown(int button) => GetMouseButton(button) && !EngineHost.prevMouse;
-        public static bool GetMouseButtonUp(int button) => button == 0 && !EngineHost.MouseDown && EngineHost.prevMouse;
-        public static bool GetKey(KeyCode key) => EngineHost.Keys.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => GetKey(key) && !EngineHost.prevKeys.Contains(key);
-
-        public static Touch GetTouch(int index)
-        {
-            if (index != 0 || !EngineHost.MouseDown)
-            {
-                throw new ArgumentException("Index out of bounds.");
-            }
-            return new Touch { fingerId = 0, position = EngineHost.MousePosition };
+            Console.Out.WriteLine(line);
         }
     }
 
-    public enum RuntimePlatform
-    {
-        Android,
-        IPhonePlayer
-    }
+    static string Text(object message) => message == null ? "Null" : message.ToString();
 
-    public static class Application
-    {
-        public static string persistentDataPath => EngineHost.DataPath;
-        public static string version => "1.0";
-        public static string identifier => "com.example.game";
-        public static bool isPlaying => true;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
-        public static void Quit() => Debug.Log("Application.Quit");
-    }
+    public static void Log(object message) => Write(Text(message));
+    public static void LogFormat(string format, params object[] args) => Write(string.Format(format, args));
+    public static void LogWarning(object message) => Write("Warning: " + Text(message));
+    public static void LogError(object message) => Write("Error: " + Text(message));
+    public static void LogException(Exception exception) => Write("Exception: " + exception.GetType().Name + ": " + exception.Message + exception.StackTrace);
+}
 
-    public static class ScreenCapture
-    {
-        public static void CaptureScreenshot(string filename) => Debug.Log("CaptureScreenshot " + filename);
-    }
+public static class Time
+{
+    public static float time => (float)(EngineHost.frame * 0.02);
+    public static float deltaTime => EngineHost.FrameTime;
+    public static float fixedDeltaTime => EngineHost.FrameTime;
+    public static float unscaledDeltaTime => EngineHost.FrameTime;
+    public static float timeScale { get; set; } = 1f;
+    public static int frameCount => EngineHost.frame;
+}
 
-    // Each Java call is logged as "AndroidJava <class>.<member>(<args>)"; results stand for what Java would return.
-    public class AndroidJavaObject
-    {
-        readonly string className;
+public static class Screen
+{
+    public static int width => 1080;
+    public static int height => 1920;
+}
 
-        internal AndroidJavaObject(string className, bool quiet)
+public struct Touch
+{
+    public int fingerId { get; set; }
+    public Vector2 position { get; set; }
+}
+
+public enum KeyCode
+{
+    None, Backspace, Return, Escape, Space, LeftShift, RightShift,
+    UpArrow, DownArrow, LeftArrow, RightArrow,
+    Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+    A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+}
+
+// Mouse button 0 doubles as the one touch (fingerId 0); the host sets the state each frame.
+public static class Input
+{
+    public static Vector3 mousePosition => EngineHost.MousePosition;
+    public static Vector3 acceleration => EngineHost.Acceleration;
+    public static int touchCount => EngineHost.MouseDown ? 1 : 0;
+    public static bool GetMouseButton(int button) => button == 0 && EngineHost.MouseDown;
+    public static bool GetMouseButtonDown(int button) => GetMouseButton(button) && !EngineHost.prevMouse;
+    public static bool GetKey(KeyCode key) => EngineHost.Keys.Contains(key);
+    public static bool GetKeyDown(KeyCode key) => GetKey(key) && !EngineHost.prevKeys.Contains(key);
+
+    public static Touch GetTouch(int index)
+    {
+        if (index != 0 || !EngineHost.MouseDown)
         {
-            this.className = className;
+            throw new ArgumentException("Index out of bounds.");
         }
-
-        public AndroidJavaObject(string className, params object[] args) : this(className, true)
-        {
-            Log("<init>", args);
-        }
-
-        string Log(string member, object[] args)
-        {
-            var text = className + "." + member + "(" + string.Join(", ", (args ?? new object[0]).Select(a =>
-                a is AndroidJavaObject j ? j.className : a == null ? "null" : a.ToString())) + ")";
-            Debug.Log("AndroidJava " + text);
-            return text;
-        }
-
-        T Result<T>(string member, string call)
-        {
-            if (typeof(T) == typeof(string))
-            {
-                return (T)(object)(className + "." + member);
-            }
-            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(call, true) : default;
-        }
-
-        public void Call(string methodName, params object[] args) => Log(methodName, args);
-        public T Call<T>(string methodName, params object[] args) => Result<T>(methodName, Log(methodName, args));
-        public void CallStatic(string methodName, params object[] args) => Log(methodName, args);
-        public T CallStatic<T>(string methodName, params object[] args) => Result<T>(methodName, Log(methodName, args));
-        public T GetStatic<T>(string fieldName) => Result<T>(fieldName, Log(fieldName, null));
+        return new Touch { fingerId = 0, position = EngineHost.MousePosition };
     }
+}
 
-    public class AndroidJavaClass : AndroidJavaObject
+public static class Application
+{
+    public static string persistentDataPath => EngineHost.DataPath;
+    public static string version => "1.0";
+    public static string identifier => "com.example.game";
+    public static bool isPlaying => true;
+    public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
+    public static void Quit() => Debug.Log("Application.Quit");
+}
+
+public static class ScreenCapture
+{
+    public static void CaptureScreenshot(string filename) => Debug.Log("CaptureScreenshot " + filename);
+}
+
+// Each Java call is logged as "AndroidJava <class>.<member>(<args>)"; results stand for what Java would return.
+public class AndroidJavaObject
+{
+    readonly string className;
+
+    internal AndroidJavaObject(string className, bool quiet)
     {
-        public AndroidJavaClass(string className) : base(className, true)
-        {
-        }
+        this.className = className;
     }
 
-    [Serializable]
-    public class AnimationCurve
+    public AndroidJavaObject(string className, params object[] args) : this(className, true)
     {
-        [SerializeField] float t0, v0, t1 = 1f, v1 = 1f;
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve { t0 = timeStart, v0 = valueStart, t1 = timeEnd, v1 = valueEnd };
-
-        public float Evaluate(float time) =>
-            t1 == t0 ? v1 : v0 + (v1 - v0) * Math.Clamp((time - t0) / (t1 - t0), 0f, 1f);
+        Log("<init>", args);
     }
 
-    // Editor drawing: nothing to draw here.
-    public static class Gizmos
+    string Log(string member, object[] args)
     {
-        public static Color color { get; set; }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
+        var text = className + "." + member + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a ?? "null")) + ")";
+        Debug.Log("AndroidJava " + text);
+        return text;
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
-    }
+    T Result<T>(string member, string call) => typeof(T) == typeof(string) ? (T)(object)(className + "." + member)
+        : typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(call, true) : default;
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
+    public override string ToString() => className;
 
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class HeaderAttribute : Attribute
-    {
-        public HeaderAttribute(string header) { }
-    }
+    public void Call(string methodName, params object[] args) => Log(methodName, args);
+    public T Call<T>(string methodName, params object[] args) => Result<T>(methodName, Log(methodName, args));
+    public void CallStatic(string methodName, params object[] args) => Log(methodName, args);
+    public T CallStatic<T>(string methodName, params object[] args) => Result<T>(methodName, Log(methodName, args));
+    public T GetStatic<T>(string fieldName) => Result<T>(fieldName, Log(fieldName, null));
+}
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip) { }
-    }
+public class AndroidJavaClass(string className) : AndroidJavaObject(className, true);
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max) { }
-    }
+[Serializable]
+public class AnimationCurve
+{
+    [SerializeField] float t0, v0, t1 = 1f, v1 = 1f;
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        internal readonly Type[] types;
+    public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
+        new AnimationCurve { t0 = timeStart, v0 = valueStart, t1 = timeEnd, v1 = valueEnd };
 
-        public RequireComponent(params Type[] types)
-        {
-            this.types = types;
-        }
-    }
+    public float Evaluate(float time) =>
+        t1 == t0 ? v1 : v0 + (v1 - v0) * Math.Clamp((time - t0) / (t1 - t0), 0f, 1f);
+}
 
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class CreateAssetMenuAttribute : Attribute
-    {
-        public string fileName { get; set; }
-        public string menuName { get; set; }
-        public int order { get; set; }
-    }
+// Editor drawing: nothing to draw here.
+public static class Gizmos
+{
+    public static Color color { get; set; }
+    public static void DrawLine(Vector3 from, Vector3 to) { }
+    public static void DrawWireSphere(Vector3 center, float radius) { }
+}
+
+[AttributeUsage(AttributeTargets.Field)]
+public sealed class SerializeField : Attribute;
+
+[AttributeUsage(AttributeTargets.Field)]
+public sealed class HideInInspector : Attribute;
+
+[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+public sealed class HeaderAttribute(string header) : Attribute
+{
+    public readonly string header = header;
+}
+
+[AttributeUsage(AttributeTargets.Field)]
+public sealed class TooltipAttribute(string tooltip) : Attribute
+{
+    public readonly string tooltip = tooltip;
+}
+
+[AttributeUsage(AttributeTargets.Field)]
+public sealed class RangeAttribute(float min, float max) : Attribute
+{
+    public readonly float min = min, max = max;
+}
+
+[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+public sealed class RequireComponent(params Type[] types) : Attribute
+{
+    internal Type[] types = types;
+}
+
+[AttributeUsage(AttributeTargets.Class)]
+public sealed class CreateAssetMenuAttribute : Attribute
+{
+    public string fileName { get; set; }
+    public string menuName { get; set; }
+    public int order { get; set; }
 }

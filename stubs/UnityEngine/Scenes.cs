@@ -2,56 +2,55 @@
 using System;
 using UnityEngine.Events;
 
-namespace UnityEngine.SceneManagement
+namespace UnityEngine.SceneManagement;
+
+public struct Scene
 {
-    public struct Scene
+    internal Scene(string name, int buildIndex)
     {
-        internal Scene(string name, int buildIndex)
-        {
-            this.name = name;
-            this.buildIndex = buildIndex;
-        }
-
-        public string name { get; }
-        public int buildIndex { get; }
+        this.name = name;
+        this.buildIndex = buildIndex;
     }
 
-    public enum LoadSceneMode
+    public string name { get; }
+    public int buildIndex { get; }
+}
+
+public enum LoadSceneMode
+{
+    Single,
+    Additive
+}
+
+public static class SceneManager
+{
+    internal static Scene active = new Scene("", -1);
+
+    public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
+    public static Scene GetActiveScene() => active;
+
+    // Takes effect at the end of the frame.
+    public static void LoadScene(string sceneName) => EngineHost.pendingScene = sceneName;
+
+    internal static void Loaded()
     {
-        Single,
-        Additive
-    }
-
-    public static class SceneManager
-    {
-        internal static Scene active = new Scene("", -1);
-
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
-        public static Scene GetActiveScene() => active;
-
-        // Takes effect at the end of the frame.
-        public static void LoadScene(string sceneName) => EngineHost.pendingScene = sceneName;
-
-        internal static void Loaded()
+        foreach (var handler in sceneLoaded?.GetInvocationList() ?? Array.Empty<Delegate>())
         {
-            foreach (var handler in sceneLoaded?.GetInvocationList() ?? Array.Empty<Delegate>())
+            try
             {
-                try
-                {
-                    ((UnityAction<Scene, LoadSceneMode>)handler)(active, LoadSceneMode.Single);
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
+                ((UnityAction<Scene, LoadSceneMode>)handler)(active, LoadSceneMode.Single);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
             }
         }
+    }
 
-        internal static void Drop()
-        {
-            sceneLoaded = null;
-            active = new Scene("", -1);
-        }
+    internal static void Drop()
+    {
+        sceneLoaded = null;
+        active = new Scene("", -1);
     }
 }

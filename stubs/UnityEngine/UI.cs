@@ -78,9 +78,7 @@ namespace UnityEngine.UI
     public class Button : Selectable
     {
         [Serializable]
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
+        public class ButtonClickedEvent : UnityEvent;
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
@@ -88,14 +86,10 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         [Serializable]
-        public class OnChangeEvent : UnityEvent<string>
-        {
-        }
+        public class OnChangeEvent : UnityEvent<string>;
 
         [Serializable]
-        public class SubmitEvent : UnityEvent<string>
-        {
-        }
+        public class SubmitEvent : UnityEvent<string>;
 
         [SerializeField] string m_Text = "";
         public OnChangeEvent onValueChanged = new OnChangeEvent();
@@ -138,25 +132,14 @@ namespace UnityEngine.EventSystems
         public bool IsPointerOverGameObject(int pointerId) => false;
     }
 
-    public class BaseEventData
+    public class BaseEventData(EventSystem eventSystem)
     {
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
+        internal readonly EventSystem eventSystem = eventSystem;
     }
 
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-        {
-        }
+    public class PointerEventData(EventSystem eventSystem) : BaseEventData(eventSystem);
 
-        public Vector2 position { get; set; }
-    }
-
-    public interface IEventSystemHandler
-    {
-    }
+    public interface IEventSystemHandler;
 
     public interface IPointerClickHandler : IEventSystemHandler
     {
