@@ -64,9 +64,11 @@ public class ServiceTests
         var play = new Play("{today}", "{\"config\": {\"interstitialtime\": 0}}").Run("wait 1", "AdsManager.FulfillNoAds noads", TwoQuickReplays.Skip(1).ToArray());
         Assert.Contains("Banner destroyed", play.After("AdsManager.FulfillNoAds noads"));
         Assert.DoesNotContain("Interstitial shown", play.Output);
-        play.Run(Play.Menu, "screen");
+        play.Run(Play.Menu, "screen", Play.RandomGame.Skip(1).ToArray(), Play.Fall, "screen");
         Assert.DoesNotContain("Banner loaded", play.Output);
-        Assert.DoesNotContain("NoAdsButton", play.Screen);
+        Assert.DoesNotContain("NoAdsButton", play.All("screen")[0]);
+        Assert.Contains("Text GameOverPanel/Score:", play.Screen);
+        Assert.DoesNotContain("GameOverPanel/ContinueButton", play.Screen);
     }
 
     [Fact]
