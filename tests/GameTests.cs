@@ -104,19 +104,27 @@ public class GameTests
     [Fact]
     public void CameraFollowsThePlayerAtTheWorldWidthAndShakes()
     {
-        var play = new Play("{today}").Run(Play.RandomGame, "wait 3", "where Player", "where Main Camera", "key LeftShift", "wait 0.2", "where Main Camera");
-        var camera = play.After("where Main Camera");
+        var play = new Play("{today}").Run(Play.RandomGame, "wait 3", "where Player", "where Main Camera", "key LeftShift", Shaken);
         Assert.Equal(play.Where("Player")[1] + 3, play.Where("Main Camera", "position", 0)[1], 0);
-        Assert.Contains("size 5.2", camera);
+        Assert.Contains("size 5.2", play.All("where Main Camera")[0]);
+        AssertShaken(play);
+    }
+
+    static readonly string[] Shaken = { "where Main Camera", "wait 0.1", "where Main Camera", "wait 0.1", "where Main Camera", "wait 0.1", "where Main Camera" };
+
+    /// <summary>
+    /// The camera stood still before the shake, and moved sideways after it.
+    /// </summary>
+    static void AssertShaken(Play play)
+    {
         Assert.Equal(0, play.Where("Main Camera", "position", 0)[0]);
-        Assert.NotEqual(0, play.Where("Main Camera")[0]);
+        Assert.Contains(play.All("where Main Camera").Skip(1), where => !where.Contains("position (0.00,") && !where.Contains("position (-0.00,"));
     }
 
     [Fact]
     public void CameraShakesWhenThePlayerEntersTheShakeZone()
     {
-        var play = new Play("{today}").Run(Play.RandomGame, "wait 0.5", "where Main Camera", "hit Player ShakeZone", "wait 1", "where Main Camera");
-        Assert.Equal(0, play.Where("Main Camera", "position", 0)[0]);
-        Assert.NotEqual(0, play.Where("Main Camera")[0]);
+        var play = new Play("{today}").Run(Play.RandomGame, "wait 0.5", "where Main Camera", "hit Player ShakeZone", "wait 1", Shaken);
+        AssertShaken(play);
     }
 }

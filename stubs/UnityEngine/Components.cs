@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's built-in components and assets: plain data, no renderer, audio device or physics (own code; the engine can't run here).
 using System;
+using System.Linq;
 
 namespace UnityEngine;
 
@@ -19,24 +20,9 @@ public class Camera : Behaviour
     public float orthographicSize = 5f;
     public bool orthographic = true;
 
-    public static Camera main
-    {
-        get
-        {
-            foreach (var go in EngineHost.all)
-            {
-                if (go.CompareTag("MainCamera") && go.activeInHierarchy && !go.transform.root.gameObject.prefab)
-                {
-                    var c = go.GetComponent<Camera>();
-                    if (c != null && c.enabled)
-                    {
-                        return c;
-                    }
-                }
-            }
-            return null;
-        }
-    }
+    public static Camera main => EngineHost.all
+        .Where(go => go.CompareTag("MainCamera") && go.activeInHierarchy && !go.transform.root.gameObject.prefab)
+        .Select(go => go.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 }
 
 public class SpriteRenderer : Component

@@ -109,7 +109,6 @@ public class Behaviour : Component
     internal bool awoken, started, onEnabled;
 
     public bool enabled { get { return m_Enabled; } set { EngineHost.SetEnabled(this, value); } }
-    public bool isActiveAndEnabled => m_Enabled && go.activeInHierarchy;
 }
 
 public class MonoBehaviour : Behaviour

@@ -78,8 +78,7 @@ public class Transform : Component, IEnumerable
         }
     }
 
-    public void SetParent(Transform parent) => SetParent(parent, true);
-    public void SetParent(Transform parent, bool worldPositionStays) => EngineHost.Reparent(this, parent, worldPositionStays);
+    public void SetParent(Transform parent, bool worldPositionStays = true) => EngineHost.Reparent(this, parent, worldPositionStays);
 
     // A snapshot, so children may be destroyed or moved while looping.
     public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
