@@ -1,3 +1,4 @@
+// Stand-in for the engine's part (example/): loads the first scene, runs the frames and takes typed input.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

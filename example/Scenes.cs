@@ -1,3 +1,4 @@
+// Stand-in for the engine's part (example/): the scenes "Loader", "MainMenu" and "Main", built in code.
 using System.Collections.Generic;
 using System.Linq;
 using Game;

@@ -22,7 +22,7 @@ public static class Debug
     public static void LogFormat(string format, params object[] args) => Write(string.Format(format, args));
     public static void LogWarning(object message) => Write("Warning: " + Text(message));
     public static void LogError(object message) => Write("Error: " + Text(message));
-    public static void LogException(Exception exception) => Write("Exception: " + exception.GetType().Name + ": " + exception.Message + exception.StackTrace);
+    public static void LogException(Exception exception) => Write("Exception: " + exception.GetType().Name + ": " + exception.Message);
 }
 
 public static class Time
