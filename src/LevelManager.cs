@@ -58,7 +58,8 @@ public class LevelManager : MonoBehaviour {
 	}
 	void Start() {
 		ruler.startPoint = player.transform.position;
-		if (GameManager.gameType == GameType.ARCADE && gameLoadState == GameLoadState.RESUME) {
+		bool resume = GameManager.gameType == GameType.ARCADE && gameLoadState == GameLoadState.RESUME;
+		if (resume) {
 			var position = player.transform.position;
 			position.y = ruler.GetWorldPositionForRulerValue(GameManager.lastRulerScore);
 			player.transform.position = position;
@@ -75,7 +76,7 @@ public class LevelManager : MonoBehaviour {
 		} else {
 			player.currentSpeedMode = Player.SpeedMode.ARCADE;
 			levelCreator.StartCreating();
-			if (gameLoadState == GameLoadState.RESUME) {
+			if (resume) {
 				var y = player.transform.position.y;
 				levelCreator.ClearObjectWithIn(y - CLEAR_DISTANCE_ON_RESUME, y + CLEAR_DISTANCE_ON_RESUME);
 			}
