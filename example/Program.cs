@@ -114,17 +114,13 @@ static class Program
 
     /// <summary>
     /// A button press: Type[#n].Method [args] calls the method on the n-th active script of that type, or
-    /// a static method, and clicks that script's object.
+    /// a static method, and clicks that script's object. Only the game's scripts and its static handler
+    /// classes are reached, with plain arguments (numbers, text, true/false, enum names).
     /// </summary>
     static void Press(string target, string[] args)
     {
         int dot = target.LastIndexOf('.');
-        if (dot < 0)
-        {
-            Console.WriteLine("Unknown command: " + target);
-            return;
-        }
-        var typeName = target.Substring(0, dot);
+        var typeName = dot < 0 ? "" : target.Substring(0, dot);
         var methodName = target.Substring(dot + 1);
         int index = 1;
         if (typeName.Contains('#'))
@@ -132,13 +128,16 @@ static class Program
             index = int.Parse(typeName.Substring(typeName.IndexOf('#') + 1));
             typeName = typeName.Substring(0, typeName.IndexOf('#'));
         }
-        var types = game.GetTypes().Where(t => t.FullName == typeName || t.Name == typeName).ToList();
+        var types = game.GetTypes().Where(t => (t.FullName == typeName || t.Name == typeName)
+            && (typeof(MonoBehaviour).IsAssignableFrom(t) || t == typeof(GeneralButtons) || t == typeof(ConsoleProDebug))).ToList();
+        object[] values = null;
         var method = types.SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static))
             .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length >= args.Length
-                && m.GetParameters().Skip(args.Length).All(p => p.HasDefaultValue));
+                && m.GetParameters().Skip(args.Length).All(p => p.HasDefaultValue)
+                && (values = Values(m.GetParameters(), args)) != null);
         if (method == null)
         {
-            Console.WriteLine("No method " + target);
+            Console.WriteLine("No such press: " + string.Join(" ", args.Prepend(target)));
             return;
         }
         object instance = null;
@@ -151,8 +150,6 @@ static class Program
                 return;
             }
         }
-        var parameters = method.GetParameters();
-        var values = parameters.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
         EngineHost.Run(() =>
         {
             method.Invoke(instance, values);
@@ -166,17 +163,44 @@ static class Program
         });
     }
 
-    static object Convert(string text, Type type)
+    /// <summary>
+    /// The arguments for those parameters, or null when one is not of a plain type or doesn't read as one.
+    /// </summary>
+    static object[] Values(ParameterInfo[] parameters, string[] args)
     {
-        if (type.IsEnum)
+        var values = new object[parameters.Length];
+        for (int i = 0; i < parameters.Length; i++)
         {
-            return Enum.Parse(type, text);
+            var type = parameters[i].ParameterType;
+            if (i >= args.Length)
+            {
+                values[i] = parameters[i].DefaultValue;
+            }
+            else if (type.IsEnum && Enum.IsDefined(type, args[i]))
+            {
+                values[i] = Enum.Parse(type, args[i]);
+            }
+            else if (type == typeof(string))
+            {
+                values[i] = args[i];
+            }
+            else if (type.IsPrimitive && type != typeof(IntPtr) && type != typeof(UIntPtr))
+            {
+                try
+                {
+                    values[i] = System.Convert.ChangeType(args[i], type, CultureInfo.InvariantCulture);
+                }
+                catch (Exception e) when (e is FormatException || e is OverflowException)
+                {
+                    return null;
+                }
+            }
+            else
+            {
+                return null;
+            }
         }
-        if (type.IsPrimitive || type == typeof(string))
-        {
-            return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
-        }
-        return Activator.CreateInstance(type, text);
+        return values;
     }
 
     /// <summary>

@@ -1,4 +1,6 @@
 using System.Linq;
+using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
@@ -59,13 +61,23 @@ public class ServiceTests
     }
 
     [Fact]
-    public void NoAdsStopsEveryAd()
+    public void NoAdsPurchaseStopsEveryAd()
     {
-        var play = new Play("{today}", "{\"config\": {\"interstitialtime\": 0}}").Run("wait 1", "AdsManager.FulfillNoAds noads", TwoQuickReplays.Skip(1).ToArray());
-        Assert.Contains("Banner destroyed", play.After("AdsManager.FulfillNoAds noads"));
-        Assert.DoesNotContain("Interstitial shown", play.Output);
-        play.Run(Play.Menu, "screen", Play.RandomGame.Skip(1).ToArray(), Play.Fall, "screen");
-        Assert.DoesNotContain("Banner loaded", play.Output);
+        var play = new Play("{today}", "{\"config\": {\"interstitialtime\": 0}}");
+        EngineHost.Reset();
+        EngineHost.DataPath = play.DataPath;
+        EngineHost.Run(() =>
+        {
+            var ads = new GameObject(nameof(AdsManager)).AddComponent<AdsManager>();
+            ads.FulfillNoAds(new Product("other"));
+            Assert.False(PrefManager.IsNoAds());
+            ads.FulfillNoAds(new Product("noads"));
+        });
+        Assert.Equal(1, play.Pref("noads").GetInt32());
+        play.Run(TwoQuickReplays, "screen", Play.RandomGame.Skip(1).ToArray(), Play.Fall, "screen");
+        Assert.DoesNotContain("Banner", play.Output);
+        Assert.DoesNotContain("Interstitial", play.Output);
+        Assert.DoesNotContain("Rewarded video", play.Output);
         Assert.DoesNotContain("NoAdsButton", play.All("screen")[0]);
         Assert.Contains("Text GameOverPanel/Score:", play.Screen);
         Assert.DoesNotContain("GameOverPanel/ContinueButton", play.Screen);
