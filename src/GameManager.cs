@@ -85,6 +85,9 @@ public class GameManager : MonoBehaviour
 
     public static void Replay()
     {
+        GameManager.lastRulerScore = 0;
+        GameManager.gameLoadState = GameLoadState.NEW;
+        GameManager.gameIterationCount = 1;
         // Listeners run before the scene load starts.
         OnReplay?.Invoke();
         OnLoadGame?.Invoke(true);
