@@ -170,11 +170,11 @@ static class Scenes
         Coins(ui.transform);
 
         var setting = Go("SettingPanel", ui.transform).AddComponent<MainMenu.SettingPanel>();
-        var musicButton = Btn(setting.transform, "MusicButton", "Music", setting.OnClickMusicBtn);
+        Btn(setting.transform, "MusicButton", "Music", setting.OnClickMusicBtn);
         Btn(setting.transform, "SoundButton", "Sound", setting.OnClickSoundEffectsBtn);
-        Btn(setting.transform, "AllAudioButton", "All Audio", setting.OnClickAllAudioBtn);
+        var allAudioButton = Btn(setting.transform, "AllAudioButton", "All Audio", setting.OnClickAllAudioBtn);
         Btn(setting.transform, "ControlButton", "Controls", setting.OnClickControlModeBtn);
-        setting.Set("musicBtn", musicButton)
+        setting.Set("musicBtn", allAudioButton)
             .Set("musicOnAndOffSprites", new[] { Sprite("music-on"), Sprite("music-off") })
             .Set("menuSound", menuSound.GetComponent<MenuSound>());
 

@@ -54,16 +54,17 @@ public class MenuTests
     [Fact]
     public void SettingsTurnMusicAndSoundsOffAndChangeTheControls()
     {
-        var play = new Play().Run(Play.Menu, "SettingPanel.OnClickMusicBtn", "where MusicButton", "SettingPanel.OnClickSoundEffectsBtn",
-            "MenuPanel.OnClickCreditsButton", "SettingPanel.OnClickAllAudioBtn", "where MusicButton", "MenuPanel.OnClickHelpButton",
+        var play = new Play().Run(Play.Menu, "SettingPanel.OnClickMusicBtn", "SettingPanel.OnClickSoundEffectsBtn", "MenuPanel.OnClickCreditsButton",
+            "SettingPanel.OnClickMusicBtn", "SettingPanel.OnClickAllAudioBtn", "where AllAudioButton", "MenuPanel.OnClickHelpButton",
+            "SettingPanel.OnClickAllAudioBtn", "where AllAudioButton",
             "SettingPanel.OnClickControlModeBtn", "MenuPanel.OnClickLoadRandomGame", "wait 1", "GamePlayPanel.OnClickTabToStart",
             "press left", "wait 0.5", "where Player", "tilt 0.5", "wait 0.5", "where Player");
-        Assert.Contains("AudioSource.Stop menu-music", play.After("SettingPanel.OnClickMusicBtn"));
-        Assert.Contains("sprite music-off", play.All("where MusicButton")[0]);
+        Assert.Contains("AudioSource.Stop menu-music", play.All("SettingPanel.OnClickMusicBtn")[0]);
         Assert.DoesNotContain("PlayClipAtPoint click", play.After("MenuPanel.OnClickCreditsButton"));
-        Assert.Contains("AudioSource.Play menu-music", play.After("SettingPanel.OnClickAllAudioBtn"));
-        Assert.Contains("sprite music-on", play.After("where MusicButton"));
+        Assert.Contains("AudioSource.Play menu-music", play.All("SettingPanel.OnClickMusicBtn")[1]);
+        Assert.Contains("sprite music-off", play.All("where AllAudioButton")[0]);
         Assert.Contains("PlayClipAtPoint click", play.After("MenuPanel.OnClickHelpButton"));
+        Assert.Contains("sprite music-on", play.After("where AllAudioButton"));
         Assert.Equal(0, play.Where("Player", "rotation", 0)[2]);
         Assert.Equal(20, play.Where("Player", "rotation")[2], 1);
     }

@@ -75,7 +75,6 @@ namespace MainMenu
 				Debug.Log("StopMusic");
                 if(menuSound != null) menuSound.StopMusic();
             }
-            RefreshUIs();
         }
 
         public void OnClickSoundEffectsBtn()
