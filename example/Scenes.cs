@@ -186,7 +186,7 @@ static class Scenes
         var go = Go(name, parent);
         go.tag = "MainCamera";
         go.transform.localPosition = new Vector3(0, 0, -10);
-        go.AddComponent<Camera>().orthographic = true;
+        go.AddComponent<Camera>();
     }
 
     static CoinPanel Coins(Transform parent)
@@ -241,7 +241,7 @@ static class Scenes
     {
         var go = Go("Player");
         go.tag = Game.Player.TAG;
-        go.AddComponent<BoxCollider2D>().size = new Vector2(2.4f, .2f);
+        go.AddComponent<BoxCollider2D>();
         go.AddComponent<BoxCollider>();
         var moveSound = Go("MoveSound", go.transform).AddComponent<AudioSource>();
         moveSound.clip = Clip("move");
@@ -259,7 +259,7 @@ static class Scenes
 
         var ball = Go("Ball", go.transform, true, 0, .35f);
         ball.AddComponent<SpriteRenderer>();
-        Collider<CircleCollider2D>(ball, false).radius = .25f;
+        Collider<CircleCollider2D>(ball, false);
         ball.AddComponent<Ball>().Set("typeSprites", new[] { Sprite("ball-type-0"), Sprite("ball-type-1") });
         ball.AddComponent<StopRotation>();
         return player;
@@ -274,7 +274,7 @@ static class Scenes
         var hole = Go("Hole");
         hole.tag = Ball.HOLE_TAG;
         hole.AddComponent<SpriteRenderer>().sprite = Sprite("hole");
-        Collider<CircleCollider2D>(hole, true).radius = .3f;
+        Collider<CircleCollider2D>(hole, true);
         Prefab(hole);
 
         var random = Tile("RandomTiles", 6, hole);
@@ -394,7 +394,7 @@ static class Scenes
         loop.loopTimeLimit = 1;
         Go("Quake", effects, true, 0, 40).AddComponent<ShakeByDistance>().Player = player;
         var zone = Go("ShakeZone", effects, true, 0, 20);
-        zone.AddComponent<BoxCollider>().isTrigger = true;
+        zone.AddComponent<BoxCollider>();
         zone.AddComponent<ShakeOnTrigger>();
     }
 

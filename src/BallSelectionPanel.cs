@@ -2,7 +2,6 @@ using Model;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Keeps the ball tiles in sync with the ResourceManager balls and stores which ball is selected.
@@ -17,7 +16,6 @@ public class BallSelectionPanel : MonoBehaviour, IInitializable, IShowHideable {
 	#endregion
 	#region variables
 	private readonly List<BallTileUI> ballTileUis = new List<BallTileUI>();
-	private static LateCall.Condition db;
 
 	private readonly IProductHandler productHandler = new ProductHandler();
 	#endregion

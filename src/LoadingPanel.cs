@@ -6,13 +6,10 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class LoadingPanel : MonoBehaviour
 {
-    public void Show(System.Action OnFinished = null)
+    public void Show()
     {
         gameObject.SetActive(true);
         SceneManager.sceneLoaded += OnSceneLoaded;
-        if (OnFinished == null)
-            return;
-        OnFinished();
     }
 
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)

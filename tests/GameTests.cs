@@ -88,16 +88,18 @@ public class GameTests
     [Fact]
     public void ContinueAfterARewardedVideoRestartsAtTheSameHeightWhileTheCountAllowsAndReplayStartsAnew()
     {
-        var play = new Play("{today}").Run(Play.RandomGame, "wait 2", "where Player", Play.Fall, "screen", "GameOverPanel.OnClickContinue",
-            "wait 1", "screen", "where Player", "GamePlayPanel.OnClickTabToStart", Play.Fall, "screen", "GameOverPanel.OnClickContinue",
+        var play = new Play("{today}").Run(Play.PredefinedGame, "wait 6", "where Player", "where Hole", Play.Fall, "screen", "GameOverPanel.OnClickContinue",
+            "wait 1", "screen", "where Player", "where Hole", "GamePlayPanel.OnClickTabToStart", Play.Fall, "screen", "GameOverPanel.OnClickContinue",
             "wait 1", "GamePlayPanel.OnClickTabToStart", Play.Fall, "screen",
             "GameOverPanel.OnClickReplayButton", "wait 1", "screen", "where Player", "GamePlayPanel.OnClickTabToStart", Play.Fall, "screen");
         var screens = play.All("screen");
+        var height = play.Where("Player", "position", 1)[1];
         Assert.Contains("Button GameOverPanel/ContinueButton", screens[0]);
         Assert.Contains("Rewarded video shown", play.Output);
         Assert.Contains("Tap to Continue", screens[1]);
-        Assert.InRange(play.Where("Player", "position", 1)[1] - play.Where("Player", "position", 0)[1], 0, .1f);
-        Assert.Contains("Clear value start:", play.Output);
+        Assert.InRange(height - play.Where("Player", "position", 0)[1], 0, .1f);
+        Assert.InRange(play.Where("Hole", "position", 0)[1], height - 2, height + 2);
+        Assert.True(play.Where("Hole")[1] > height + 2);
         Assert.Contains("Button GameOverPanel/ContinueButton", screens[2]);
         Assert.DoesNotContain("GameOverPanel/ContinueButton", screens[3]);
         Assert.Contains("Tap to Start", screens[4]);

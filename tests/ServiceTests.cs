@@ -11,23 +11,16 @@ public class ServiceTests
     static readonly string[] Leaders = { "wait 1", "MenuPanel.OnClickLeadersBoardButton", "screen", "LeaderBoardPanel.OnClickBack", "screen" };
 
     [Fact]
-    public void LeaderboardListsTheServersBestHighestFirst()
+    public void LeaderboardListsTheServersHundredBestHighestFirst()
     {
-        var play = new Play("{today}", "{\"users\": {\"a\": {\"name\": \"Ann\", \"score\": 5}, \"b\": {\"name\": \"Bob\", \"score\": 12.5}, \"c\": {\"name\": \"Cid\", \"score\": 7}}}")
-            .Run(Leaders);
-        Assert.Contains("Text LeaderBoardPanel/Leaders: 1. Bob 12.50\n2. Cid 7.00\n3. Ann 5.00", play.All("screen")[0]);
-        Assert.DoesNotContain("LeaderBoardPanel", play.Screen);
-    }
-
-    [Fact]
-    public void LeaderboardShowsAtMostAHundred()
-    {
-        var users = string.Join(", ", Enumerable.Range(1, 101).Select(n => "\"u" + n + "\": {\"name\": \"P" + n + "\", \"score\": " + n + "}"));
+        // Scores 1.5 to 101.5, stored out of order.
+        var users = string.Join(", ", Enumerable.Range(0, 101).Select(n => n * 37 % 101 + 1).Select(s => "\"u" + s + "\": {\"name\": \"P" + s + "\", \"score\": " + s + ".5}"));
         var play = new Play("{today}", "{\"users\": {" + users + "}}").Run(Leaders);
         var board = play.All("screen")[0];
-        Assert.Contains("1. P101 101.00\n", board);
-        Assert.Contains("100. P2 2.00\n", board);
+        Assert.Contains("Text LeaderBoardPanel/Leaders: 1. P101 101.50\n2. P100 100.50\n", board);
+        Assert.Contains("100. P2 2.50\n", board);
         Assert.DoesNotContain("P1 ", board);
+        Assert.DoesNotContain("LeaderBoardPanel", play.Screen);
     }
 
     [Fact]

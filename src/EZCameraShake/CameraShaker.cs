@@ -45,9 +45,7 @@ namespace EZCameraShake
         /// </summary>
         public CameraShakeInstance StartShake(float magnitude, float roughness, float fadeInTime)
         {
-            var shake = new CameraShakeInstance(magnitude, roughness, fadeInTime, 0);
-            cameraShakeInstances.Add(shake);
-            return shake;
+            return ShakeOnce(magnitude, roughness, fadeInTime, 0);
         }
 
         /// <summary>

@@ -6,27 +6,12 @@ namespace Firebase.Analytics
 {
     public static class FirebaseAnalytics
     {
-        public static void LogEvent(string name)
-        {
-            Debug.Log("Analytics " + name);
-        }
-
         public static void LogEvent(string name, string parameterName, string parameterValue)
         {
             Debug.Log("Analytics " + name + " " + parameterName + "=" + parameterValue);
         }
 
         public static void LogEvent(string name, string parameterName, int parameterValue)
-        {
-            LogEvent(name, parameterName, parameterValue.ToString(CultureInfo.InvariantCulture));
-        }
-
-        public static void LogEvent(string name, string parameterName, long parameterValue)
-        {
-            LogEvent(name, parameterName, parameterValue.ToString(CultureInfo.InvariantCulture));
-        }
-
-        public static void LogEvent(string name, string parameterName, double parameterValue)
         {
             LogEvent(name, parameterName, parameterValue.ToString(CultureInfo.InvariantCulture));
         }

@@ -24,11 +24,6 @@ namespace Firebase.Database
         }
     }
 
-    public class DatabaseError
-    {
-        public string Message { get; internal set; }
-    }
-
     public class ValueChangedEventArgs : EventArgs
     {
         internal ValueChangedEventArgs(DataSnapshot snapshot)
@@ -37,8 +32,6 @@ namespace Firebase.Database
         }
 
         public DataSnapshot Snapshot { get; }
-        // Always null: the file cannot refuse a read.
-        public DatabaseError DatabaseError { get; }
     }
 
     public class Query
@@ -118,8 +111,6 @@ namespace Firebase.Database
         {
         }
 
-        public string Key => path.LastOrDefault();
-
         public DatabaseReference Child(string childPath)
         {
             return new DatabaseReference(path.Concat(Tree.Split(childPath)).ToArray());
@@ -178,8 +169,6 @@ namespace Firebase.Database
 
         public object Value => Tree.ToValue(node);
 
-        public bool Exists => Value != null;
-
         public IEnumerable<DataSnapshot> Children => node is JsonObject obj
             ? Tree.Sorted(obj, orderBy).Select(p => new DataSnapshot(p.Key, p.Value, null))
             : Enumerable.Empty<DataSnapshot>();
@@ -188,11 +177,6 @@ namespace Firebase.Database
         {
             var parts = Tree.Split(path);
             return new DataSnapshot(parts.LastOrDefault() ?? Key, Tree.Find(node, parts), null);
-        }
-
-        public string GetRawJsonValue()
-        {
-            return Exists ? node.ToJsonString() : null;
         }
     }
 
@@ -311,20 +295,14 @@ namespace Firebase.Database
             return children;
         }
 
-        // Missing, false, true, numbers, strings, then objects.
+        // Missing, then numbers: the only values ordered by.
         private static int CompareValues(object a, object b)
         {
-            int rank = Rank(a).CompareTo(Rank(b));
-            if (rank != 0 || Rank(a) < 3 || Rank(a) > 4)
+            if (a == null || b == null)
             {
-                return rank;
+                return (a != null).CompareTo(b != null);
             }
-            return a is string text ? string.CompareOrdinal(text, (string)b) : Convert.ToDouble(a).CompareTo(Convert.ToDouble(b));
-        }
-
-        private static int Rank(object value)
-        {
-            return value == null ? 0 : value is bool flag ? (flag ? 2 : 1) : value is long || value is double ? 3 : value is string ? 4 : 5;
+            return Convert.ToDouble(a).CompareTo(Convert.ToDouble(b));
         }
     }
 }

@@ -16,17 +16,11 @@ namespace Firebase.Messaging
     {
         // Null when the message carries no notification block.
         public FirebaseNotification Notification { get; set; }
-        public IDictionary<string, string> Data { get; set; } = new Dictionary<string, string>();
+        public IDictionary<string, string> Data { get; } = new Dictionary<string, string>();
     }
 
     public class TokenReceivedEventArgs : EventArgs
     {
-        public TokenReceivedEventArgs(string token)
-        {
-            Token = token;
-        }
-
-        public string Token { get; }
     }
 
     public class MessageReceivedEventArgs : EventArgs
@@ -41,20 +35,15 @@ namespace Firebase.Messaging
 
     public static class FirebaseMessaging
     {
-        private static readonly string token = Guid.NewGuid().ToString("N");
-        private static EventHandler<TokenReceivedEventArgs> tokenReceived;
-
         // The device's registration token is already known, so a new handler receives it at once.
         public static event EventHandler<TokenReceivedEventArgs> TokenReceived
         {
             add
             {
-                tokenReceived += value;
-                value?.Invoke(null, new TokenReceivedEventArgs(token));
+                value?.Invoke(null, new TokenReceivedEventArgs());
             }
             remove
             {
-                tokenReceived -= value;
             }
         }
 

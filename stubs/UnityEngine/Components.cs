@@ -7,18 +7,14 @@ namespace UnityEngine;
 public class Sprite : Object
 {
     // A placeholder sprite is one unit square.
-    public Bounds bounds => new Bounds(Vector3.zero, new Vector3(1, 1, 0));
+    public Bounds bounds => new Bounds(new Vector3(1, 1, 0));
 }
 
-public class AudioClip : Object
-{
-    public float length;
-}
+public class AudioClip : Object;
 
 public class Camera : Behaviour
 {
     public float orthographicSize = 5f;
-    public bool orthographic = true;
 
     public static Camera main => EngineHost.all
         .Where(go => go.CompareTag("MainCamera") && go.activeInHierarchy && !go.transform.root.gameObject.prefab)
@@ -28,7 +24,6 @@ public class Camera : Behaviour
 public class SpriteRenderer : Component
 {
     public Sprite sprite;
-    public Color color = Color.white;
 }
 
 public class Light : Behaviour
@@ -44,8 +39,6 @@ public class TextMesh : Component
 public class AudioSource : Behaviour
 {
     public AudioClip clip;
-    public bool loop;
-    public float volume = 1f;
     bool playing;
 
     public bool isPlaying => playing;
@@ -86,44 +79,17 @@ public class Animator : Behaviour
 public abstract class Collider2D : Behaviour
 {
     public bool isTrigger;
-    public Vector2 offset;
 
-    public virtual Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.zero);
+    public Bounds bounds => new Bounds(Vector3.zero);
 }
 
-public class BoxCollider2D : Collider2D
-{
-    public Vector2 size = Vector2.one;
+public class BoxCollider2D : Collider2D;
 
-    public override Bounds bounds
-    {
-        get
-        {
-            var s = transform.lossyScale;
-            return new Bounds(transform.position + (Vector3)offset, new Vector3(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y), 0));
-        }
-    }
-}
+public class CircleCollider2D : Collider2D;
 
-public class CircleCollider2D : Collider2D
-{
-    public float radius = 0.5f;
-}
+public abstract class Collider : Component;
 
-public abstract class Collider : Component
-{
-    public bool isTrigger;
-}
-
-public class BoxCollider : Collider
-{
-    public Vector3 size = Vector3.one;
-}
-
-public class SphereCollider : Collider
-{
-    public float radius = 0.5f;
-}
+public class BoxCollider : Collider;
 
 public class Collision2D
 {
@@ -133,12 +99,4 @@ public class Collision2D
     }
 
     public Collider2D collider { get; }
-    public GameObject gameObject => collider.gameObject;
-    public Transform transform => collider.transform;
-}
-
-public class Rigidbody2D : Component
-{
-    public Vector2 velocity;
-    public bool isKinematic;
 }

@@ -22,7 +22,6 @@ public static class EngineHost
 
     internal static readonly List<GameObject> all = new List<GameObject>();
     internal static readonly HashSet<KeyCode> prevKeys = new HashSet<KeyCode>();
-    internal static bool prevMouse;
     internal static int frame;
     internal static string pendingScene;
     static readonly List<Behaviour> behaviours = new List<Behaviour>();
@@ -30,7 +29,6 @@ public static class EngineHost
     static readonly List<(MonoBehaviour owner, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
     static readonly List<Coroutine> routines = new List<Coroutine>();
     static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-    static readonly List<string> sceneOrder = new List<string>();
     static readonly Dictionary<(Type, string, Type), MethodInfo> methods = new Dictionary<(Type, string, Type), MethodInfo>();
     static readonly MainScheduler scheduler = new MainScheduler();
     internal static bool building;
@@ -56,33 +54,13 @@ public static class EngineHost
             go.destroyed = true;
             go.components.ForEach(c => c.destroyed = true);
         }
-        foreach (var list in new IList[] { all, behaviours, marked, invokes, routines, sceneOrder })
+        foreach (var list in new IList[] { all, behaviours, marked, invokes, routines })
         {
             list.Clear();
         }
-        scenes.Clear();
-        Keys.Clear();
-        prevKeys.Clear();
-        scheduler.Clear();
-        pendingScene = null;
-        building = MouseDown = prevMouse = false;
-        frame = 0;
-        Time.timeScale = 1;
-        MousePosition = Acceleration = Vector3.zero;
-        PlayerPrefs.Drop();
-        Resources.Drop();
-        SceneManager.Drop();
-        EventSystems.EventSystem.current = null;
     }
 
-    public static void RegisterScene(string name, Action build)
-    {
-        scenes[name] = build;
-        if (!sceneOrder.Contains(name))
-        {
-            sceneOrder.Add(name);
-        }
-    }
+    public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
     public static void Frame() => OnMain(() =>
     {
@@ -100,7 +78,6 @@ public static class EngineHost
         RunTimers();
         Phase("LateUpdate");
         scheduler.Drain();
-        prevMouse = MouseDown;
         prevKeys.Clear();
         prevKeys.UnionWith(Keys);
         for (int i = 0; i < marked.Count; i++)
@@ -150,7 +127,7 @@ public static class EngineHost
         go.transform.children.ForEach(t => AddTree(t.go, list));
     }
 
-    public static void Contact(GameObject a, GameObject b, bool exit = false) => Run(() =>
+    public static void Contact(GameObject a, GameObject b) => Run(() =>
     {
         if (a == null || b == null || !a.activeInHierarchy || !b.activeInHierarchy)
         {
@@ -158,21 +135,20 @@ public static class EngineHost
         }
         Collider2D a2 = a.GetComponent<Collider2D>(), b2 = b.GetComponent<Collider2D>();
         Collider a3 = a.GetComponent<Collider>(), b3 = b.GetComponent<Collider>();
-        string end = exit ? "Exit" : "Enter";
         if (a2 != null && b2 != null && (a2.isTrigger || b2.isTrigger))
         {
-            Tell(a, "OnTrigger" + end + "2D", b2);
-            Tell(b, "OnTrigger" + end + "2D", a2);
+            Tell(a, "OnTriggerEnter2D", b2);
+            Tell(b, "OnTriggerEnter2D", a2);
         }
         else if (a2 != null && b2 != null)
         {
-            Tell(a, "OnCollision" + end + "2D", new Collision2D(b2));
-            Tell(b, "OnCollision" + end + "2D", new Collision2D(a2));
+            Tell(a, "OnCollisionEnter2D", new Collision2D(b2));
+            Tell(b, "OnCollisionEnter2D", new Collision2D(a2));
         }
         else if (a3 != null && b3 != null)
         {
-            Tell(a, "OnTrigger" + end, b3);
-            Tell(b, "OnTrigger" + end, a3);
+            Tell(a, "OnTriggerEnter", b3);
+            Tell(b, "OnTriggerEnter", a3);
         }
         else
         {
@@ -312,19 +288,6 @@ public static class EngineHost
         if (go.activeInHierarchy != before)
         {
             Changed(go, !before);
-        }
-    }
-
-    internal static void SetEnabled(Behaviour b, bool value)
-    {
-        b.m_Enabled = value;
-        if (b.awoken && value)
-        {
-            Wake(b);
-        }
-        else if (b.awoken)
-        {
-            Disable(b);
         }
     }
 
@@ -526,7 +489,6 @@ public static class EngineHost
         {
             DestroyNow(go);
         }
-        SceneManager.active = new Scene(name, sceneOrder.IndexOf(name));
         building = true;
         try
         {
@@ -547,8 +509,6 @@ public static class EngineHost
     }
 
     internal static void AddInvoke(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, Time.time + delay));
-    internal static void CancelInvoke(MonoBehaviour owner) => invokes.RemoveAll(i => i.owner == owner);
-    internal static bool IsInvoking(MonoBehaviour owner) => invokes.Any(i => i.owner == owner);
 
     internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
     {
@@ -592,7 +552,6 @@ public static class EngineHost
         var y = c.routine.Current;
         c.yieldFrame = frame;
         c.wakeAt = y is WaitForSeconds w ? Time.time + w.seconds : 0;
-        c.waitFor = y is IEnumerator nested ? StartCoroutine(c.owner, nested) : y as Coroutine;
     }
 
     static void RunTimers()
@@ -612,7 +571,7 @@ public static class EngineHost
         }
         foreach (var c in routines.ToArray())
         {
-            if (!c.done && frame > c.yieldFrame && c.wakeAt <= now && (c.waitFor == null || c.waitFor.done))
+            if (!c.done && frame > c.yieldFrame && c.wakeAt <= now)
             {
                 Step(c);
             }
@@ -642,7 +601,5 @@ public static class EngineHost
                 }
             }
         }
-
-        internal void Clear() => queue.Clear();
     }
 }

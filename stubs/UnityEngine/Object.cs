@@ -46,9 +46,6 @@ public class Object
             go.transform.root.gameObject.kept = true;
         }
     }
-
-    public static T FindObjectOfType<T>() where T : Object =>
-        EngineHost.Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);
 }
 
 public sealed class GameObject : Object
@@ -93,13 +90,10 @@ public class Component : Object
     public GameObject gameObject => go;
     public Transform transform => go.transform;
     public override string name { get { return go.name; } set { go.name = value; } }
-    public string tag { get { return go.tag; } set { go.tag = value; } }
     public bool CompareTag(string tag) => go.CompareTag(tag);
     public T GetComponent<T>() => go.GetComponent<T>();
-    public Component GetComponent(Type type) => go.GetComponent(type);
     public T[] GetComponents<T>() => go.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-    public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
     public override string ToString() => name + " (" + GetType().FullName + ")";
 }
 
@@ -108,27 +102,23 @@ public class Behaviour : Component
     [SerializeField] internal bool m_Enabled = true;
     internal bool awoken, started, onEnabled;
 
-    public bool enabled { get { return m_Enabled; } set { EngineHost.SetEnabled(this, value); } }
+    public bool enabled => m_Enabled;
 }
 
 public class MonoBehaviour : Behaviour
 {
     public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time);
-    public void CancelInvoke() => EngineHost.CancelInvoke(this);
-    public bool IsInvoking() => EngineHost.IsInvoking(this);
     public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
 
     // The named method returning IEnumerator, any access level.
     public Coroutine StartCoroutine(string methodName) =>
         StartCoroutine((IEnumerator)EngineHost.Find(GetType(), methodName, null).Invoke(this, null));
 
-    public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
     public static void print(object message) => Debug.Log(message);
 }
 
 public class ScriptableObject : Object
 {
-    public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
     public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
 }
 
@@ -143,7 +133,6 @@ public sealed class Coroutine : YieldInstruction
 {
     internal MonoBehaviour owner;
     internal IEnumerator routine;
-    internal Coroutine waitFor;
     internal float wakeAt;
     internal int yieldFrame;
     internal bool done;

@@ -30,9 +30,6 @@ public static class Time
     public static float time => (float)(EngineHost.frame * 0.02);
     public static float deltaTime => EngineHost.FrameTime;
     public static float fixedDeltaTime => EngineHost.FrameTime;
-    public static float unscaledDeltaTime => EngineHost.FrameTime;
-    public static float timeScale { get; set; } = 1f;
-    public static int frameCount => EngineHost.frame;
 }
 
 public static class Screen
@@ -44,15 +41,11 @@ public static class Screen
 public struct Touch
 {
     public int fingerId { get; set; }
-    public Vector2 position { get; set; }
 }
 
 public enum KeyCode
 {
-    None, Backspace, Return, Escape, Space, LeftShift, RightShift,
-    UpArrow, DownArrow, LeftArrow, RightArrow,
-    Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-    A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+    Escape, LeftShift
 }
 
 // Mouse button 0 doubles as the one touch (fingerId 0); the host sets the state each frame.
@@ -60,9 +53,7 @@ public static class Input
 {
     public static Vector3 mousePosition => EngineHost.MousePosition;
     public static Vector3 acceleration => EngineHost.Acceleration;
-    public static int touchCount => EngineHost.MouseDown ? 1 : 0;
     public static bool GetMouseButton(int button) => button == 0 && EngineHost.MouseDown;
-    public static bool GetMouseButtonDown(int button) => GetMouseButton(button) && !EngineHost.prevMouse;
     public static bool GetKey(KeyCode key) => EngineHost.Keys.Contains(key);
     public static bool GetKeyDown(KeyCode key) => GetKey(key) && !EngineHost.prevKeys.Contains(key);
 
@@ -72,7 +63,7 @@ public static class Input
         {
             throw new ArgumentException("Index out of bounds.");
         }
-        return new Touch { fingerId = 0, position = EngineHost.MousePosition };
+        return new Touch { fingerId = 0 };
     }
 }
 
@@ -83,7 +74,6 @@ public static class Application
     public static string identifier => "com.example.game";
     public static bool isPlaying => true;
     public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
-    public static void Quit() => Debug.Log("Application.Quit");
 }
 
 public static class ScreenCapture
@@ -120,23 +110,17 @@ public class AndroidJavaObject
 
     public void Call(string methodName, params object[] args) => Log(methodName, args);
     public T Call<T>(string methodName, params object[] args) => Result<T>(methodName, Log(methodName, args));
-    public void CallStatic(string methodName, params object[] args) => Log(methodName, args);
     public T CallStatic<T>(string methodName, params object[] args) => Result<T>(methodName, Log(methodName, args));
     public T GetStatic<T>(string fieldName) => Result<T>(fieldName, Log(fieldName, null));
 }
 
 public class AndroidJavaClass(string className) : AndroidJavaObject(className, true);
 
+// The default curve, the only one made here: a straight line from (0, 0) to (1, 1).
 [Serializable]
 public class AnimationCurve
 {
-    [SerializeField] float t0, v0, t1 = 1f, v1 = 1f;
-
-    public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-        new AnimationCurve { t0 = timeStart, v0 = valueStart, t1 = timeEnd, v1 = valueEnd };
-
-    public float Evaluate(float time) =>
-        t1 == t0 ? v1 : v0 + (v1 - v0) * Math.Clamp((time - t0) / (t1 - t0), 0f, 1f);
+    public float Evaluate(float time) => Math.Clamp(time, 0f, 1f);
 }
 
 // Editor drawing: nothing to draw here.
@@ -154,21 +138,27 @@ public sealed class SerializeField : Attribute;
 public sealed class HideInInspector : Attribute;
 
 [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-public sealed class HeaderAttribute(string header) : Attribute
+public sealed class HeaderAttribute : Attribute
 {
-    public readonly string header = header;
+    public HeaderAttribute(string header)
+    {
+    }
 }
 
 [AttributeUsage(AttributeTargets.Field)]
-public sealed class TooltipAttribute(string tooltip) : Attribute
+public sealed class TooltipAttribute : Attribute
 {
-    public readonly string tooltip = tooltip;
+    public TooltipAttribute(string tooltip)
+    {
+    }
 }
 
 [AttributeUsage(AttributeTargets.Field)]
-public sealed class RangeAttribute(float min, float max) : Attribute
+public sealed class RangeAttribute : Attribute
 {
-    public readonly float min = min, max = max;
+    public RangeAttribute(float min, float max)
+    {
+    }
 }
 
 [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -99,13 +99,6 @@ public static class JsonUtility
         return obj == null ? "" : Encoding.UTF8.GetString(stream.ToArray());
     }
 
-    public static T FromJson<T>(string json)
-    {
-        object obj = Serial.New(typeof(T));
-        FromJsonOverwrite(json, obj);
-        return (T)obj;
-    }
-
     public static void FromJsonOverwrite(string json, object objectToOverwrite)
     {
         using (var doc = JsonDocument.Parse(json))
@@ -231,14 +224,6 @@ public static class PlayerPrefs
 
     static string FilePath => Path.Combine(EngineHost.DataPath, "prefs.json");
 
-    internal static void Drop()
-    {
-        lock (gate)
-        {
-            values = null;
-        }
-    }
-
     static object Get(string key)
     {
         lock (gate)
@@ -279,14 +264,7 @@ public static class PlayerPrefs
     {
         lock (gate)
         {
-            if (value == null)
-            {
-                Values.Remove(key);
-            }
-            else
-            {
-                Values[key] = value;
-            }
+            Values[key] = value;
             Save();
         }
     }
@@ -298,16 +276,6 @@ public static class PlayerPrefs
     public static void SetFloat(string key, float value) => Set(key, value);
     public static void SetString(string key, string value) => Set(key, value ?? "");
     public static bool HasKey(string key) => Get(key) != null;
-    public static void DeleteKey(string key) => Set(key, null);
-
-    public static void DeleteAll()
-    {
-        lock (gate)
-        {
-            Values.Clear();
-            Save();
-        }
-    }
 
     public static void Save()
     {
@@ -321,8 +289,6 @@ public static class PlayerPrefs
 public static class Resources
 {
     static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
-
-    internal static void Drop() => loaded.Clear();
 
     // Fills a new T from Resources/<path>.json beside the program; the same asset on later loads.
     public static T Load<T>(string path) where T : Object

@@ -4,31 +4,16 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement;
 
-public struct Scene
-{
-    internal Scene(string name, int buildIndex)
-    {
-        this.name = name;
-        this.buildIndex = buildIndex;
-    }
-
-    public string name { get; }
-    public int buildIndex { get; }
-}
+public struct Scene;
 
 public enum LoadSceneMode
 {
-    Single,
-    Additive
+    Single
 }
 
 public static class SceneManager
 {
-    internal static Scene active = new Scene("", -1);
-
     public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
-    public static Scene GetActiveScene() => active;
 
     // Takes effect at the end of the frame.
     public static void LoadScene(string sceneName) => EngineHost.pendingScene = sceneName;
@@ -39,18 +24,12 @@ public static class SceneManager
         {
             try
             {
-                ((UnityAction<Scene, LoadSceneMode>)handler)(active, LoadSceneMode.Single);
+                ((UnityAction<Scene, LoadSceneMode>)handler)(new Scene(), LoadSceneMode.Single);
             }
             catch (Exception e)
             {
                 Debug.LogException(e);
             }
         }
-    }
-
-    internal static void Drop()
-    {
-        sceneLoaded = null;
-        active = new Scene("", -1);
     }
 }

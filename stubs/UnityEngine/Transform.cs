@@ -23,7 +23,6 @@ public class Transform : Component, IEnumerable
     public Vector3 localScale { get { return ls; } set { ls = value; } }
     public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
     public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-    public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
 
     public Transform root
@@ -53,9 +52,6 @@ public class Transform : Component, IEnumerable
 
     public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
     public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
-    public Vector3 up => rotation * Vector3.up;
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 forward => rotation * Vector3.forward;
 
     public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 

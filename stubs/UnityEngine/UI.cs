@@ -22,7 +22,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
 
         public void Invoke()
         {
@@ -37,7 +36,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
 
         public void Invoke(T0 arg0)
         {
@@ -59,13 +57,11 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
 
     public class Selectable : Behaviour
@@ -88,12 +84,8 @@ namespace UnityEngine.UI
         [Serializable]
         public class OnChangeEvent : UnityEvent<string>;
 
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string>;
-
         [SerializeField] string m_Text = "";
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
 
         public string text
         {
@@ -128,13 +120,14 @@ namespace UnityEngine.EventSystems
         }
 
         // Hit-testing belongs to the renderer, which is not here.
-        public bool IsPointerOverGameObject() => false;
         public bool IsPointerOverGameObject(int pointerId) => false;
     }
 
-    public class BaseEventData(EventSystem eventSystem)
+    public class BaseEventData
     {
-        internal readonly EventSystem eventSystem = eventSystem;
+        public BaseEventData(EventSystem eventSystem)
+        {
+        }
     }
 
     public class PointerEventData(EventSystem eventSystem) : BaseEventData(eventSystem);
