@@ -184,7 +184,7 @@ static class Program
             {
                 values[i] = args[i];
             }
-            else if (type.IsPrimitive && type != typeof(IntPtr) && type != typeof(UIntPtr))
+            else if (type.IsPrimitive)
             {
                 try
                 {
