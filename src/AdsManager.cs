@@ -192,8 +192,7 @@ public class AdsManager : MonoBehaviour {
 	private void OnInterstialAdsClosed(object sender, EventArgs e)
 	{
 		interstitial?.Destroy();
-		var request = new AdRequest.Builder().Build();
-		interstitial?.LoadAd(request);
+		RequestInterstitial();
 		// Closing an interstitial also resumes play through LevelManager when one exists.
 		LevelManager.instance?.OnContinueClicked();
 	}

@@ -14,7 +14,7 @@ public class BackButton : MonoBehaviour
     void Update()
     {
 
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             button.onClick.Invoke();
             Debug.Log("invoke back button");

@@ -114,12 +114,12 @@ public class CoinPanel : MonoBehaviour
         var alpha = Mathf.Clamp01(m_DurationTimer / m_Duration);
         // m_Curve must be assigned in the inspector, because it is evaluated on every step.
         var curveSquash = m_Curve.Evaluate(alpha);
-        // Both branches give start + (target - start) * alpha. The int cast truncates, so going
-        // from 10 to 50 at alpha 0.5 shows 30.
+        // Both branches give start + (target - start) * curve(alpha). The int cast truncates, so
+        // going from 10 to 50 at 0.5 shows 30.
         if (m_Start < m_Current)
-            m_Current = (int)(m_Start + (m_Target - m_Start) * alpha);
+            m_Current = (int)(m_Start + (m_Target - m_Start) * curveSquash);
         else
-            m_Current = (int)(m_Start - (m_Start - m_Target) * alpha);
+            m_Current = (int)(m_Start - (m_Start - m_Target) * curveSquash);
 
         m_TextBox.text = m_Current.ToString();
 

@@ -162,13 +162,19 @@ public class FirebaseManager : MonoBehaviour
     {
         Debug.Log("LoadLeadersBoard");
         Debug.Log(usersDatabaseReference);
+        if (usersDatabaseReference == null)
+        {
+            // Not signed in yet, or sign-in failed.
+            OnCompleted?.Invoke(false, null);
+            return;
+        }
         // LimitToLast(100) on score returns the 100 highest scores in ascending order. The Reverse
         // below puts the highest first.
         usersDatabaseReference.OrderByChild("score").LimitToLast(100).GetValueAsync().ContinueWith
         (
            task =>
            {
-               if (task.Result == null)
+               if (task.IsFaulted || task.IsCanceled || task.Result == null)
                {
                    OnCompleted?.Invoke(false, null);
                }
@@ -217,7 +223,7 @@ public class FirebaseManager : MonoBehaviour
         mUserDatabaseReference.GetValueAsync().ContinueWith(task =>
         {
             Debug.Log("Complete retrieve:"+task.IsCompleted);
-            if (task.IsCompleted)
+            if (!task.IsFaulted && !task.IsCanceled)
             {
                 Dictionary<string, object> dic = task.Result.Value as Dictionary<string, object>;
                 if (dic == null || !dic.ContainsKey("score"))

@@ -45,8 +45,9 @@ public class GameManager : MonoBehaviour
         {
             if (score > s)
             {
-                FirebaseManager.instance.SaveBestScore(score, PrefManager.GetPlayerName());
+                FirebaseManager.instance.SaveBestScore(score, name ?? PrefManager.GetPlayerName());
             }
+            OnFinished?.Invoke();
         });
     }
 

@@ -47,7 +47,7 @@ public class GameOverPanel : MonoBehaviour {
 
 	public void OnClickShareButton()
 	{
-		GeneralButtons.ShareButton();
+		StartCoroutine(GeneralButtons.ShareButton());
 	}
 
 	/// <summary>

@@ -1,3 +1,5 @@
+using System.Collections;
+using System.IO;
 using UnityEngine;
 
 public static class GeneralButtons
@@ -7,12 +9,16 @@ public static class GeneralButtons
         // The market scheme opens the store app at this package's own page.
         Application.OpenURL("market://details?id=" + Application.identifier);
     }
-    public static void ShareButton()
+    public static IEnumerator ShareButton()
     {
         // On Android, CaptureScreenshot with a bare file name writes under persistentDataPath, so
         // this path names that same file.
         string filePath = Application.persistentDataPath + "/screenshot.png";
+        // An earlier share's file is removed, so the wait below is for this screenshot, which is
+        // written after the end of the frame.
+        File.Delete(filePath);
         ScreenCapture.CaptureScreenshot("screenshot.png");
+        yield return new WaitUntil(() => File.Exists(filePath));
         Share("Hey Check this awasome game\nhttps://play.google.com/store/apps/details?id=" + Application.identifier, filePath, string.Empty);
     }
 

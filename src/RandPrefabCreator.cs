@@ -87,7 +87,7 @@ public class RandPrefabCreator : MonoBehaviour
 	/// </summary>
 	public IEnumerable<GameObject> GetObjectWithIn(float startY, float endY)
 	{
-		return prefabInstanceList.FindAll((go) => go.transform.localPosition.y <= endY && go.transform.localPosition.y>=startY);
+		return prefabInstanceList.FindAll((go) => go != null && go.transform.localPosition.y <= endY && go.transform.localPosition.y>=startY);
 	}
 
 	public void ClearGameObjectWithIn(float startY, float endY)

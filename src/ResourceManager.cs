@@ -45,7 +45,15 @@ public class ResourceManager : MonoBehaviour, IInitializable {
 			return instance._adsSetting;
 		}
 	}
-	public static SoundSetting soundSetting => instance._soundSetting;
+	public static SoundSetting soundSetting {
+		get {
+			if (instance._soundSetting == null) {
+				instance._soundSetting = Resources.Load<SoundSetting>(SoundSetting.DEFAULT_NAME);
+			}
+
+			return instance._soundSetting;
+		}
+	}
 	public static Levels.LevelList levelList => instance._levelList;
 
 	private static BallsScriptable ballsScriptable {

@@ -20,13 +20,13 @@ public class RotatingHazard : MonoBehaviour
     {
         if ( m_Active )
         {
-            this.transform.eulerAngles = new Vector3(this.transform.rotation.x,this.transform.rotation.y,this.transform.eulerAngles.z + m_AngularSpeed * Time.deltaTime);
+            this.transform.eulerAngles = new Vector3(this.transform.eulerAngles.x,this.transform.eulerAngles.y,this.transform.eulerAngles.z + m_AngularSpeed * Time.deltaTime);
         }
     }
 
     public void ResetHazard()
     {
-        this.transform.eulerAngles = new Vector3(this.transform.rotation.x,this.transform.rotation.y,m_InitialRotation);
+        this.transform.eulerAngles = new Vector3(this.transform.eulerAngles.x,this.transform.eulerAngles.y,m_InitialRotation);
     }
 
     public void ActivateHazard()

@@ -26,9 +26,9 @@ public class ScreenInputController : PlayerInputController
 	protected override void Update()
 	{
 		if (Input.GetMouseButton(0)) {
-			// Input.GetTouch(0) is read whenever the mouse button is down, so this path expects an
-			// active touch; taps over UI are ignored for steering.
-			if (EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) == false) {
+			// The first touch's id, or the mouse's (-1) where there is no touch; taps over UI are
+			// ignored for steering.
+			if (EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) == false) {
 				// The screen is split at its horizontal midpoint: presses on the right half steer
 				// right, the rest steer left.
 				currentMovementType = Input.mousePosition.x > (Screen.width / 2f)

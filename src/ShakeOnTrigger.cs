@@ -11,7 +11,7 @@ public class ShakeOnTrigger : MonoBehaviour
         // enters the trigger.
         _shakeInstance = CameraShaker.Instance.StartShake(2f, 15f, 2f);
         _shakeInstance.StartFadeOut(0);
-        _shakeInstance.DeleteOnInactive = true;
+        _shakeInstance.DeleteOnInactive = false;
       
     }
 

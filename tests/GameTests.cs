@@ -78,9 +78,10 @@ public class GameTests
     [Fact]
     public void GameOverSharesAScreenshotWithTheStoreLink()
     {
-        var play = new Play("{today}").Run(Play.RandomGame, Play.Fall, "GameOverPanel.OnClickShareButton");
-        var shared = play.After("GameOverPanel.OnClickShareButton");
-        Assert.Contains("CaptureScreenshot screenshot.png", shared);
+        var play = new Play("{today}").Run(Play.RandomGame, Play.Fall, "GameOverPanel.OnClickShareButton", "wait 0.1");
+        var shared = play.Output.Substring(play.Output.IndexOf("> GameOverPanel.OnClickShareButton"));
+        // The intent goes out once the screenshot is written.
+        Assert.InRange(shared.IndexOf("CaptureScreenshot screenshot.png"), 0, shared.IndexOf("startActivity"));
         Assert.Contains("https://play.google.com/store/apps/details?id=com.example.game", shared);
         Assert.Contains("startActivity", shared);
     }

@@ -24,10 +24,12 @@ public class ServiceTests
     }
 
     [Fact]
-    public void LeaderboardSaysWhenTheServerCantBeRead()
+    public void LeaderboardAndGameOverGoOnWhenTheServerCantBeRead()
     {
-        var play = new Play("{today}", "not a tree").Run(Leaders);
+        var play = new Play("{today}", "not a tree").Run(Leaders, Play.RandomGame, Play.Fall, "screen", "EnterNamePanel.OnClickNegative");
         Assert.Contains("Text LeaderBoardPanel/Leaders: Could not load the leaderboard.", play.All("screen")[0]);
+        Assert.Contains("Text GameOverPanel/Best: ", play.Screen);
+        Assert.Contains("Database unreachable: write to /users/", play.Output);
     }
 
     static readonly string[] TwoQuickReplays = { Play.RandomGame[0], Play.RandomGame[1], Play.RandomGame[2], Play.RandomGame[3], Play.Fall[0], Play.Fall[1],
@@ -50,6 +52,7 @@ public class ServiceTests
         var play = new Play("{today}").Run(Play.RandomGame, "LevelManager.OnPauseClicked", "screen", "AdsManager.ShowInterstial", "screen");
         Assert.Contains("PausePanel/ContinueButton", play.All("screen")[0]);
         Assert.Contains("Interstitial shown", play.Output);
+        Assert.Contains("Interstitial loaded", play.After("AdsManager.ShowInterstial"));
         Assert.DoesNotContain("PausePanel", play.Screen);
     }
 

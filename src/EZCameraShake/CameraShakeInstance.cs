@@ -19,8 +19,7 @@ namespace EZCameraShake
         public float ScaleMagnitude = 1;
 
         /// <summary>
-        /// Removes the shake from the shaker once a timed fade-out has run to its end. A shake silenced
-        /// at once (StartFadeOut(0)) is kept, so it can fade in again.
+        /// Removes the shake from the shaker once it has faded out.
         /// </summary>
         public bool DeleteOnInactive = true;
 
@@ -61,7 +60,10 @@ namespace EZCameraShake
             fadingIn = false;
             sustain = false;
             if (fadeOutTime <= 0)
+            {
                 currentFade = 0;
+                fadedOut = true;
+            }
         }
 
         /// <summary>

@@ -52,9 +52,11 @@ namespace Firebase.Database
             return new Query(path, orderBy, n);
         }
 
+        // Faults when the server cannot be reached.
         public Task<DataSnapshot> GetValueAsync()
         {
-            return Task.FromResult(Read());
+            var snapshot = Read();
+            return snapshot == null ? Task.FromException<DataSnapshot>(new IOException("Database unreachable")) : Task.FromResult(snapshot);
         }
 
         public event EventHandler<ValueChangedEventArgs> ValueChanged

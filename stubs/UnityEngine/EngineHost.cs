@@ -28,6 +28,7 @@ public static class EngineHost
     static readonly List<Object> marked = new List<Object>();
     static readonly List<(MonoBehaviour owner, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
     static readonly List<Coroutine> routines = new List<Coroutine>();
+    internal static readonly List<Action> endOfFrame = new List<Action>();
     static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
     static readonly Dictionary<(Type, string, Type), MethodInfo> methods = new Dictionary<(Type, string, Type), MethodInfo>();
     static readonly MainScheduler scheduler = new MainScheduler();
@@ -78,6 +79,8 @@ public static class EngineHost
         RunTimers();
         Phase("LateUpdate");
         scheduler.Drain();
+        endOfFrame.ForEach(a => a());
+        endOfFrame.Clear();
         prevKeys.Clear();
         prevKeys.UnionWith(Keys);
         for (int i = 0; i < marked.Count; i++)
@@ -571,7 +574,7 @@ public static class EngineHost
         }
         foreach (var c in routines.ToArray())
         {
-            if (!c.done && frame > c.yieldFrame && c.wakeAt <= now)
+            if (!c.done && frame > c.yieldFrame && c.wakeAt <= now && !(c.routine.Current is WaitUntil u && !u.predicate()))
             {
                 Step(c);
             }

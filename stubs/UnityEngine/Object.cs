@@ -129,6 +129,11 @@ public sealed class WaitForSeconds(float seconds) : YieldInstruction
     internal readonly float seconds = seconds;
 }
 
+public sealed class WaitUntil(Func<bool> predicate) : YieldInstruction
+{
+    internal readonly Func<bool> predicate = predicate;
+}
+
 public sealed class Coroutine : YieldInstruction
 {
     internal MonoBehaviour owner;

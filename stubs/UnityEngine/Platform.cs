@@ -51,6 +51,7 @@ public enum KeyCode
 // Mouse button 0 doubles as the one touch (fingerId 0); the host sets the state each frame.
 public static class Input
 {
+    public static int touchCount => EngineHost.MouseDown ? 1 : 0;
     public static Vector3 mousePosition => EngineHost.MousePosition;
     public static Vector3 acceleration => EngineHost.Acceleration;
     public static bool GetMouseButton(int button) => button == 0 && EngineHost.MouseDown;
@@ -78,7 +79,12 @@ public static class Application
 
 public static class ScreenCapture
 {
-    public static void CaptureScreenshot(string filename) => Debug.Log("CaptureScreenshot " + filename);
+    // A blank file of that name is written under persistentDataPath at the end of the frame.
+    public static void CaptureScreenshot(string filename) => EngineHost.endOfFrame.Add(() =>
+    {
+        System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, filename), new byte[0]);
+        Debug.Log("CaptureScreenshot " + filename);
+    });
 }
 
 // Each Java call is logged as "AndroidJava <class>.<member>(<args>)"; results stand for what Java would return.

@@ -1,4 +1,4 @@
-// Stand-in for the Google Mobile Ads Unity plug-in's interstitial: loads at once, a show counts as seen and closed (own code).
+// Stand-in for the Google Mobile Ads Unity plug-in's interstitial: loads at once, a show counts as seen and closed, a destroyed one loads no more (own code).
 using System;
 using UnityEngine;
 
@@ -8,6 +8,7 @@ namespace GoogleMobileAds.Api
     {
         private readonly string adUnitId;
         private bool loaded;
+        private bool destroyed;
 
         public InterstitialAd(string adUnitId)
         {
@@ -18,6 +19,11 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
+            if (destroyed)
+            {
+                Debug.Log("Interstitial destroyed: not loaded");
+                return;
+            }
             loaded = true;
             Debug.Log("Interstitial loaded " + adUnitId);
         }
@@ -41,6 +47,7 @@ namespace GoogleMobileAds.Api
         public void Destroy()
         {
             loaded = false;
+            destroyed = true;
             Debug.Log("Interstitial destroyed");
         }
     }
