@@ -6,7 +6,7 @@ using Random = UnityEngine.Random;
 [RequireComponent(typeof(RandPrefabCreator))]
 public class HoleGroup : MonoBehaviour, ICycleTile
 {
-    private const float WORLD_WIDTH = 5.859375f;
+    private const float WORLD_WIDTH = AutoCameraSizer.WORLD_SIZE;
     [HideInInspector][SerializeField]private Vector3 startPoint;
     [HideInInspector][SerializeField]private Vector3 endPoint;
     [SerializeField]private int _minScore;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class LevelCreator : MonoBehaviour 
 {
-    private const float WORLD_WIDTH = 5.859375f;
+    private const float WORLD_WIDTH = AutoCameraSizer.WORLD_SIZE;
 
     public enum State
     {

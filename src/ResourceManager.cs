@@ -39,7 +39,7 @@ public class ResourceManager : MonoBehaviour, IInitializable {
 	public static AdsSetting adsSetting {
 		get {
 			if (instance._adsSetting == null) {
-				instance._adsSetting = Resources.Load<AdsSetting>("AdsSettings");
+				instance._adsSetting = Resources.Load<AdsSetting>(AdsSetting.DEFAULT_NAME);
 			}
 
 			return instance._adsSetting;
@@ -59,7 +59,7 @@ public class ResourceManager : MonoBehaviour, IInitializable {
 	private static BallsScriptable ballsScriptable {
 		get {
 			if (instance._ballsScriptable == null) {
-				instance._ballsScriptable = Resources.Load<BallsScriptable>("BallScriptable");
+				instance._ballsScriptable = Resources.Load<BallsScriptable>(BallsScriptable.DEFAULT_FILE_NAME);
 			}
 
 			return instance._ballsScriptable;
@@ -69,7 +69,7 @@ public class ResourceManager : MonoBehaviour, IInitializable {
 	private static BarsScriptable barsScriptable {
 		get {
 			if (instance._barsScriptable == null) {
-				instance._barsScriptable = Resources.Load<BarsScriptable>("BarScriptable");
+				instance._barsScriptable = Resources.Load<BarsScriptable>(BarsScriptable.DEFAULT_FILE_NAME);
 			}
 
 			return instance._barsScriptable;

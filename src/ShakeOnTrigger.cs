@@ -17,7 +17,7 @@ public class ShakeOnTrigger : MonoBehaviour
 
     void OnTriggerEnter(Collider c)
     {
-        if (c.CompareTag("Player"))
+        if (c.CompareTag(Game.Player.TAG))
         {
             // Fades in over 1 second on entry and out over 3 seconds on exit. Only colliders
             // tagged Player count.
@@ -27,7 +27,7 @@ public class ShakeOnTrigger : MonoBehaviour
 
     void OnTriggerExit(Collider c)
     {
-        if (c.CompareTag("Player"))
+        if (c.CompareTag(Game.Player.TAG))
         {
             _shakeInstance.StartFadeOut(3);
         }
