@@ -28,20 +28,17 @@ public class AdsManager : MonoBehaviour {
 
 	private string videoAdsId {
 		get {
-			var id = adsSetting.admobAndroidVideoId;
-			return id;
+			return adsSetting.admobAndroidVideoId;
 		}
 	}
 	private string interstialAdsId {
 		get {
-			var id = adsSetting.admobAndroidInterstitialId;
-			return id;
+			return adsSetting.admobAndroidInterstitialId;
 		}
 	}
 	private string bannerAdsId {
 		get {
-			var id = adsSetting.admobAndroidBannerId;
-			return id;
+			return adsSetting.admobAndroidBannerId;
 		}
 	}
 

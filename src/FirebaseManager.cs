@@ -205,7 +205,7 @@ public class FirebaseManager : MonoBehaviour
                    else
                    {
                        Debug.Log("Task Failed");
-                       OnCompleted?.Invoke(false,(IEnumerable<User>)null);
+                       OnCompleted?.Invoke(false,null);
                    }
                }
            });

@@ -186,7 +186,7 @@ public class LevelCreator : MonoBehaviour
         {
             var holeGroup = startTile as HoleGroup;
             if (holeGroup == null) return;
-            holeGroup.ClearHolesWithIn(startY-(((MonoBehaviour) holeGroup).transform.position.y),endY-(((MonoBehaviour) holeGroup).transform.position.y));
+            holeGroup.ClearHolesWithIn(startY-holeGroup.transform.position.y,endY-holeGroup.transform.position.y);
 
         }
         else
@@ -196,12 +196,12 @@ public class LevelCreator : MonoBehaviour
 
             if (startHoleGroup != null)
             {
-                startHoleGroup.ClearHolesWithIn(startY-(((MonoBehaviour) startHoleGroup).transform.position.y),startHoleGroup.position.y+startHoleGroup.height-(((MonoBehaviour) startHoleGroup).transform.position.y));
+                startHoleGroup.ClearHolesWithIn(startY-startHoleGroup.transform.position.y,startHoleGroup.position.y+startHoleGroup.height-startHoleGroup.transform.position.y);
             }
             
             if (endHoleGroup != null)
             {
-                endHoleGroup.ClearHolesWithIn((endHoleGroup.position.y)-(((MonoBehaviour) endHoleGroup).transform.position.y), endY-(((MonoBehaviour) endHoleGroup).transform.position.y));
+                endHoleGroup.ClearHolesWithIn(endHoleGroup.position.y-endHoleGroup.transform.position.y, endY-endHoleGroup.transform.position.y);
             }
         }
         Debug.Log("Clear value start:" + startY +" end:"+ endY + " tiles count:" + tileList.Count+ "start group:" + startTile + " end tile:" + endTile);

@@ -73,8 +73,7 @@ public class RandPrefabCreator : MonoBehaviour
 			_maxCount, 100);
 
 		foreach (var point in prefabPointList) {
-			GameObject g = null;
-			g = Instantiate<GameObject>(prefab);
+			GameObject g = Instantiate<GameObject>(prefab);
 			g.transform.parent = this.transform;
 			g.transform.localPosition = point;
 			_prefabInstanceList.Add(g);
@@ -105,7 +104,7 @@ public class RandPrefabCreator : MonoBehaviour
 	{
 		// The rect origin is mapped to world space, but its edges are added along world axes, so
 		// the gizmo ignores this transform's rotation and scale.
-		var topLeft = transform.TransformPoint((Vector3) new Vector2(containerRect.x, containerRect.y));
+		var topLeft = transform.TransformPoint(new Vector2(containerRect.x, containerRect.y));
 		var topRight = topLeft + Vector3.right * containerRect.width;
 		var bottomLeft = topLeft + Vector3.up * containerRect.height;
 		var bottomRight = topRight + Vector3.up * containerRect.height;

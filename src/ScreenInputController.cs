@@ -8,7 +8,7 @@ public class ScreenInputController : PlayerInputController
 	/// <summary>
 	/// Lazily builds a controller on a new GameObject if none has registered through Awake.
 	/// </summary>
-	public new static ScreenInputController current {
+	public static ScreenInputController current {
 		get {
 			if (_current == null) {
 				_current = Create();
