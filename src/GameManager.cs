@@ -51,12 +51,12 @@ public class GameManager : MonoBehaviour
         });
     }
 
-    public static float GetBestScore(Action<float> OnUpdatedFormServer = null)
+    public static float GetBestScore(Action<float> OnUpdatedFromServer = null)
     {
         FirebaseManager.instance.GetBestScore(score =>
         {
             Debug.Log("Saved score:" + score);
-            OnUpdatedFormServer?.Invoke(score);
+            OnUpdatedFromServer?.Invoke(score);
         });
 
         // Returns the local best at once. The server value reaches callers only through the

@@ -167,9 +167,9 @@ public class LevelCreator : MonoBehaviour
         {
             if ( (targetTransform.position.y) - (tileList[0].position.y + tileList[0].height) > coverage)
             {
-                var go = tileList[0];
+                var tile = tileList[0];
                 tileList.RemoveAt(0);
-                var mB = go as MonoBehaviour;
+                var mB = tile as MonoBehaviour;
                 if (mB != null)
                 {
                     Destroy(mB.gameObject);

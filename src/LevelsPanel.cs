@@ -43,9 +43,9 @@ public class LevelsPanel : MonoBehaviour
         {
             for (int levelCount = 0; levelCount < _levelList.m_Details.Count; ++ levelCount) 
             {
-				LevelTileUI but = Instantiate (_levelButtonPrefab);
-				but.transform.SetParent (_levelGrid.transform, false);
-                but.viewModel = new LevelTileUI.ViewModel () {level = _levelList.m_Details [levelCount]};
+				LevelTileUI button = Instantiate (_levelButtonPrefab);
+				button.transform.SetParent (_levelGrid.transform, false);
+                button.viewModel = new LevelTileUI.ViewModel () {level = _levelList.m_Details [levelCount]};
 			}
 		}
     }

@@ -21,9 +21,9 @@ public class MathUtils
                 var rand = new Vector2(
                     Random.Range(rect.x, rect.x + rect.width),
                     Random.Range(rect.y, rect.y + rect.height));
-                bool findTooMatchSquareDistance = allPoints.Any(p => (rand - p).sqrMagnitude < minSquareDistance);
+                bool tooClose = allPoints.Any(p => (rand - p).sqrMagnitude < minSquareDistance);
 
-                if (!findTooMatchSquareDistance)
+                if (!tooClose)
                 {
                     allPoints.Add(rand);
                     break;

@@ -44,7 +44,7 @@ public class ScreenInputController : PlayerInputController
 
 	public static ScreenInputController Create()
 	{
-		var ins = new GameObject("ScreenInputController");
-		return ins.AddComponent<ScreenInputController>();
+		var go = new GameObject("ScreenInputController");
+		return go.AddComponent<ScreenInputController>();
 	}
 }

@@ -20,10 +20,10 @@ public class MysticLoopScript : MonoBehaviour
      }
      //Secondary function return if it needs to be repeated
      IEnumerator EffectLoop () {
-         GameObject playerObject = Instantiate(chosenEffect);
-         playerObject.transform.position = this.transform.position;
+         GameObject effectObject = Instantiate(chosenEffect);
+         effectObject.transform.position = this.transform.position;
         yield return new WaitForSeconds(loopTimeLimit);
-         Destroy(playerObject);
+         Destroy(effectObject);
         PlayEffect ();
        }
 }
